@@ -1,0 +1,78 @@
+using UnityEngine;
+using System.Collections;
+using System.Collections.Generic;
+using System.IO;
+
+[System.Serializable]
+public class Splash : MonoBehaviour {
+
+	public TextAsset[] tracks;
+	[System.NonSerialized]
+	public static bool copyDone;
+	
+	public IEnumerator Start () {
+    
+		copyDone = false;
+		
+		// Check to see if we're creating the preferences folder
+		var track = new Track();
+		if(!Directory.Exists(track.GetDirectoryPath()))
+			Directory.CreateDirectory(track.GetDirectoryPath());
+		else {
+			// Check if files are missing
+			var files = Directory.GetFiles(track.GetDirectoryPath(), "*.trk");
+			// Only the count is compared, and the delete removes everything under the folder, not
+			// just the bundled tracks.
+			if(files.Length < tracks.Length) {
+				// delete all files to start clean
+				Directory.Delete(track.GetDirectoryPath(),true);
+				Directory.CreateDirectory(track.GetDirectoryPath());
+			}
+		}
+
+		for(var i=0;i<tracks.Length;i++) {
+			// Check if file exists
+			if(!File.Exists(track.GetDirectoryPath() + "/" + tracks[i].name + ".trk")) {
+	    		// Only missing files are written; existing ones are kept even if their contents
+	    		// differ.
+	    		File.WriteAllBytes(track.GetDirectoryPath() + "/" + tracks[i].name + ".trk", tracks[i].bytes);
+	    		// Yields one frame per written file.
+	    		yield return null;
+			}
+		}
+		
+		StartCoroutine(GetTrackLists());
+		
+		yield return null;
+	}
+	
+	public IEnumerator GetTrackLists () {
+		
+		// Polls every 0.15 s with no timeout, so copyDone stays false until the online list has
+		// loaded.
+		while(!TrackDownloader.GetInstance().isListLoaded) {
+			yield return new WaitForSeconds(0.15f);
+		}
+		
+		GUISettingss.onlineTrackList = TrackRepository.Instance.TrackList;
+			
+		var ctrks = TrackRepository.Instance.GetCustomTrackList();
+		GUISettingss.customTrackList = new string[ctrks.Length];
+		for(var ksi=0;ksi<ctrks.Length;ksi++) {
+			// Underscores in file names are shown as spaces in the menus.
+			GUISettingss.customTrackList[ksi] = ctrks[ksi].Replace("_", " ");
+		}
+
+		var ktrks = TrackRepository.Instance.GetTrackList();
+		GUISettingss.trackList = new string[ktrks.Length];
+		for(var csi=0;csi<ktrks.Length;csi++) {
+			GUISettingss.trackList[csi] = ktrks[csi].Replace("_", " ");
+		}
+
+		// Set only after all three lists are filled.
+		copyDone = true;
+			
+		yield return null;
+	}
+
+}

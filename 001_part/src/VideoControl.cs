@@ -1,0 +1,57 @@
+using UnityEngine;
+using System.Diagnostics;
+
+[System.Serializable]
+public class Shell : MonoBehaviour {
+	
+	public static Process shellp (string filename, string arguments)
+	{
+	    Process p = new Process();
+	
+	    p.StartInfo.Arguments = arguments;
+	    p.StartInfo.CreateNoWindow = true;
+	    // Redirecting the streams requires shell execute to be off.
+	    p.StartInfo.UseShellExecute = false;
+	    p.StartInfo.RedirectStandardOutput = true;
+	    p.StartInfo.RedirectStandardInput = true;
+	    p.StartInfo.RedirectStandardError = true;
+	
+	    p.StartInfo.FileName = filename;
+	
+	    p.Start ();
+	    return p;
+	}
+	
+	public static string shell (string filename, string arguments)
+	{
+	    Process p = shellp(filename, arguments);
+	    // Output is read to the end before waiting, because waiting first can block once the child
+	    // fills the redirected output pipe.
+	    string s = p.StandardOutput.ReadToEnd ();
+	    p.WaitForExit ();
+	    return s;
+	}
+
+}
+
+[System.Serializable]
+public class VideoControl : MonoBehaviour {
+	
+	private bool saving = false;
+	private bool movieStarted = false;
+	[System.NonSerialized]
+	public static bool saveVideo = false;
+	
+	public MonoBehaviour macPlugin;
+	
+	public void Start (){
+		movieStarted = false;
+		saveVideo = false;
+		
+		// The plugin is enabled only in the macOS player; elsewhere it keeps its inspector state.
+		if (UnityEngine.Application.platform == RuntimePlatform.OSXPlayer){
+			macPlugin.enabled = true;
+		}
+	}
+
+}
