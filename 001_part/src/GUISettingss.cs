@@ -1623,6 +1623,15 @@ public class GUISettingss : MonoBehaviour
 				trackSliderPos = trackSliderMaxPos;
 			}
 			trackSliderPos = GUI.HorizontalSlider(new Rect(groupCenter - 280 + trackOffset, (float)Screen.height * 0.5f + 75f, 200f, 20f), trackSliderPos, 0f, trackSliderMaxPos);
+			// A dragged slider selects the track at its position, as the scroll code does.
+			if (trackSliderPos != prevTrackSliderPos && !isDownloadingRating && isOnlineTrackLoaded && isPS3TrackLoaded)
+			{
+				listIndex = Mathf.RoundToInt(trackSliderPos);
+				trackSliderPos = listIndex;
+				prevTrackSliderPos = trackSliderPos;
+				UpdateTrackName();
+				StartCoroutine_Auto(UpdateTrackImage());
+			}
 			GUI.Label(new Rect(groupCenter + 50 + trackOffset, (float)Screen.height * 0.5f - 100f, 150f, 20f), "Landscape");
 			GUI.skin = skintop;
 			selectedTerrain = GUI.SelectionGrid(new Rect(groupCenter + 50 + trackOffset, (float)Screen.height * 0.5f - 70f, 100f, 30f), selectedTerrain, new string[1] { terrains[0] }, 1);
@@ -2150,7 +2159,7 @@ public class GUISettingss : MonoBehaviour
 
 	public virtual IEnumerator GetRating()
 	{
-		yield break;
+		return GetRating2();
 	}
 
 	public virtual IEnumerator GetRating2()

@@ -220,7 +220,7 @@ public class MotoSound : MonoBehaviour
 					myAudio.PlayOneShot(sndIdleExplodBike, UnityEngine.Random.Range(GUISettingss.volumeFX * 0.25f, GUISettingss.volumeFX));
 					if (isInGame && !isCrashedBike && GUISettingss.isCameraReady)
 					{
-						if (Recorder.Instance.ElliminateOldies && timesSoundedArray.length > 1 && !(((QuickMotoSoundData)timesSoundedArray[0]).timefr >= Recorder.Instance.NewStartTime))
+						if (Recorder.Instance.ElliminateOldies && timesSoundedArray.length > 1 && !(((QuickMotoSoundData)timesSoundedArray[1]).timefr >= Recorder.Instance.NewStartTime))
 						{
 							((QuickMotoSoundData)timesSoundedArray[0]).timefr = ((QuickMotoSoundData)timesSoundedArray[1]).timefr;
 							((CollectionBase)timesSoundedArray).RemoveAt(1);

@@ -13,6 +13,7 @@ public class Splash : MonoBehaviour {
 	public IEnumerator Start () {
     
 		copyDone = false;
+		LoadPreferences();
 		
 		// Check to see if we're creating the preferences folder
 		var track = new Track();
@@ -71,8 +72,44 @@ public class Splash : MonoBehaviour {
 
 		// Set only after all three lists are filled.
 		copyDone = true;
+		Application.LoadLevel("Settings");
 			
 		yield return null;
+	}
+
+	/// <summary>
+	/// Reads back what GUINavegation.SavePreferences stores, with the same keys and separators.
+	/// Nothing is read before the first save, so the defaults stay.
+	/// </summary>
+	public void LoadPreferences () {
+		if(!PlayerPrefs.HasKey("VolumeFX")) return;
+		GUISettingss.volumeFX = PlayerPrefs.GetFloat("VolumeFX");
+		GUISettingss.volumeBG = PlayerPrefs.GetFloat("VolumeBG");
+		GUISettingss.trackName = PlayerPrefs.GetString("Track");
+		GUISettingss.trackType = PlayerPrefs.GetInt("TrackType");
+		GUISettingss.selectedTerrain = PlayerPrefs.GetInt("Terrain");
+		GUISettingss.showShadows = PlayerPrefs.GetInt("ShowShadows") == 1;
+		GUISettingss.showInstructions = PlayerPrefs.GetInt("ShowInstructions") == 1;
+		GUISettingss.nightMode = PlayerPrefs.GetInt("NightMode") == 1;
+		GUISettingss.fastRender = PlayerPrefs.GetInt("FastRender") == 1;
+		GUISettingss.fasterRender = PlayerPrefs.GetInt("FasterRender") == 1;
+		GUISettingss.showNavBar = PlayerPrefs.GetInt("NavigationBar") == 1;
+		GUISettingss.showSetBar = PlayerPrefs.GetInt("SettingsBar") == 1;
+		GUISettingss.gameMode = PlayerPrefs.GetInt("GameMode");
+		GUISettingss.pilot[0] = PlayerPrefs.GetInt("Pilot1");
+		GUISettingss.pilot[1] = PlayerPrefs.GetInt("Pilot2");
+		GUISettingss.bike[0] = PlayerPrefs.GetInt("Bike1");
+		GUISettingss.bike[1] = PlayerPrefs.GetInt("Bike2");
+		GUISettingss.riderStyle[0] = PlayerPrefs.GetInt("RiderStyle1");
+		GUISettingss.riderStyle[1] = PlayerPrefs.GetInt("RiderStyle2");
+		GUISettingss.bikeStyle[0] = PlayerPrefs.GetInt("BikeStyle1");
+		GUISettingss.bikeStyle[1] = PlayerPrefs.GetInt("BikeStyle2");
+		GUISettingss.trackTimeList = new UnityScript.Lang.Array();
+		foreach(var entry in PlayerPrefs.GetString("TrackTimes").Split('\uFFFD'))
+			if(entry.Length > 0) GUISettingss.trackTimeList.Add(entry);
+		GUISettingss.ratedTracks = new UnityScript.Lang.Array();
+		foreach(var entry in PlayerPrefs.GetString("RatedTracks").Split('\n'))
+			if(entry.Length > 0) GUISettingss.ratedTracks.Add(entry);
 	}
 
 }
