@@ -93,7 +93,7 @@ public static class Commands
 			sb.Append(control.Kind);
 			sb.Append(' ').Append(Format(control.Rect));
 			if (!string.IsNullOrEmpty(control.Text)) sb.Append(" \"").Append(control.Text.Replace("\n", "\\n")).Append('"');
-			if (control.Texture != null) sb.Append(" texture=").Append(control.Texture);
+			if (control.Texture != null) sb.Append(" texture=").Append(control.Texture.Length > 0 ? control.Texture : "(unnamed)");
 			if (control.Value != null) sb.Append(" value=").Append(control.Value);
 			if (!control.Enabled) sb.Append(" disabled");
 			if (control.Owner != null) sb.Append(" <").Append(control.Owner).Append('>');

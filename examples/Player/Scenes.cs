@@ -464,7 +464,8 @@ public static class Scenes
 	// ------------------------------------------------------------------ bike, replay bikes, fireworks
 
 	/// <summary>
-	/// The bike that LevelControl instantiates as "Moto(Clone)": Moto2 on the body, the wheels, the
+	/// The bike that LevelControl instantiates as "Moto(Clone)" with its origin on the start point,
+	/// so the wheels (radius 30) stand on the track: Moto2 on the body, the wheels, the
 	/// rider ("Rider" with RiderAnimControl, its body "CADERA"), the engine sound ("TRIAL" with
 	/// MotoSound and its "Smoke"), joints from the body to the wheels.
 	/// </summary>
@@ -474,18 +475,19 @@ public static class Scenes
 		Add<MeshFilter>(moto);
 		Add<MeshRenderer>(moto);
 		BoxCollider bodyBox = Add<BoxCollider>(moto);
-		bodyBox.size = new Vector3(120, 60, 40);
+		bodyBox.center = new Vector3(0, 60, 0);
+		bodyBox.size = new Vector3(120, 50, 40);
 		Rigidbody body = Add<Rigidbody>(moto);
 		body.mass = 100;
 		AudioSource engine = Add<AudioSource>(moto);
 		engine.clip = Clip("BikeRunning", 2);
-		GameObject centerOfMass = Obj("CenterOfMass", moto, new Vector3(0, -10, 0));
+		GameObject centerOfMass = Obj("CenterOfMass", moto, new Vector3(0, 45, 0));
 
-		GameObject rear = Wheel("RearWheel", moto, new Vector3(-55, -35, 0));
+		GameObject rear = Wheel("RearWheel", moto, new Vector3(-55, 30, 0));
 		Add<AudioSource>(rear).clip = Clip("WheelRoll", 2);
-		GameObject front = Wheel("FrontWheel", moto, new Vector3(55, -35, 0));
+		GameObject front = Wheel("FrontWheel", moto, new Vector3(55, 30, 0));
 
-		GameObject rider = Obj("Rider", moto, new Vector3(0, 40, 0));
+		GameObject rider = Obj("Rider", moto, new Vector3(0, 90, 0));
 		Add<RiderAnimControl>(rider);
 		GameObject cadera = Obj("CADERA", rider);
 		Add<BoxCollider>(cadera).size = new Vector3(30, 60, 30);
@@ -496,7 +498,7 @@ public static class Scenes
 		GameObject trial = Obj("TRIAL", moto);
 		AudioSource idle = Add<AudioSource>(trial);
 		idle.clip = Clip("BikeIdle", 2);
-		GameObject smoke = Obj("Smoke", trial, new Vector3(-60, -10, 0));
+		GameObject smoke = Obj("Smoke", trial, new Vector3(-60, 40, 0));
 		ParticleEmitter smokeEmitter = Add<ParticleEmitter>(smoke);
 		MotoSound motoSound = Add<MotoSound>(trial);
 		motoSound.sndIdleExplodBike = Clip("BikeIdleBurst", 1);
@@ -554,9 +556,9 @@ public static class Scenes
 		GameObject trial = Obj("TRIAL", bike);
 		Add<MeshFilter>(trial);
 		Add<MeshRenderer>(trial);
-		GameObject rear = Obj("S_RearWheel", bike, new Vector3(-55, -35, 0));
+		GameObject rear = Obj("S_RearWheel", bike, new Vector3(-55, 30, 0));
 		Add<MeshRenderer>(rear);
-		GameObject front = Obj("S_FrontWheel", bike, new Vector3(55, -35, 0));
+		GameObject front = Obj("S_FrontWheel", bike, new Vector3(55, 30, 0));
 		Add<MeshRenderer>(front);
 		if (ghost)
 		{

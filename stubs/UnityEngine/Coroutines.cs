@@ -19,7 +19,6 @@ namespace UnityEngine
 	public class AsyncOperation : YieldInstruction
 	{
 		public bool isDone { get { return true; } }
-		public float progress { get { return 1f; } }
 	}
 
 	// A running coroutine. It runs at once up to its first yield; then, in the coroutine step of later

@@ -117,11 +117,6 @@ namespace UnityEngine
 			return TypedArray(type, found);
 		}
 
-		public T[] GetComponents<T>() where T : Component
-		{
-			return (T[])GetComponents(typeof(T));
-		}
-
 		public Component GetComponentInChildren(Type type)
 		{
 			List<Component> found = new List<Component>();
@@ -129,21 +124,11 @@ namespace UnityEngine
 			return found.Count > 0 ? found[0] : null;
 		}
 
-		public T GetComponentInChildren<T>() where T : Component
-		{
-			return (T)GetComponentInChildren(typeof(T));
-		}
-
 		public Component[] GetComponentsInChildren(Type type)
 		{
 			List<Component> found = new List<Component>();
 			CollectInChildren(type, found, false);
 			return TypedArray(type, found);
-		}
-
-		public T[] GetComponentsInChildren<T>() where T : Component
-		{
-			return (T[])GetComponentsInChildren(typeof(T));
 		}
 
 		void Collect(Type type, List<Component> found)

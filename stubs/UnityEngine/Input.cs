@@ -7,20 +7,9 @@ namespace UnityEngine
 	public enum KeyCode
 	{
 		None,
-		Backspace,
-		Tab,
 		Return,
 		Escape,
 		Space,
-		Delete,
-		Insert,
-		Home,
-		End,
-		PageUp,
-		PageDown,
-		KeypadEnter,
-		KeypadPlus,
-		KeypadMinus,
 		Alpha0,
 		Alpha1,
 		Alpha2,
@@ -77,18 +66,6 @@ namespace UnityEngine
 		LeftControl,
 		RightAlt,
 		LeftAlt,
-		F1,
-		F2,
-		F3,
-		F4,
-		F5,
-		F6,
-		F7,
-		F8,
-		F9,
-		F10,
-		F11,
-		F12,
 		Mouse0,
 		Mouse1,
 		Mouse2,
@@ -303,17 +280,11 @@ namespace UnityEngine
 		public static bool GetKeyDown(KeyCode key) { return downNow.Contains(KeyName(key)); }
 		public static bool GetKeyUp(KeyCode key) { return upNow.Contains(KeyName(key)); }
 
-		public static bool GetMouseButton(int button) { return held.Contains("mouse " + button); }
-		public static bool GetMouseButtonDown(int button) { return downNow.Contains("mouse " + button); }
-		public static bool GetMouseButtonUp(int button) { return upNow.Contains("mouse " + button); }
-
 		public static float GetAxis(string axisName)
 		{
 			float v;
 			return axes.TryGetValue(axisName, out v) ? v : 0f;
 		}
-
-		public static float GetAxisRaw(string axisName) { return GetAxis(axisName); }
 
 		public static bool anyKey { get { return held.Count > 0; } }
 		public static bool anyKeyDown { get { return downNow.Count > 0; } }
@@ -340,14 +311,6 @@ namespace UnityEngine
 				string side = s.StartsWith("Left") ? "left" : "right";
 				string rest = s.Substring(side.Length);
 				return side + " " + (rest == "Control" ? "ctrl" : rest.ToLowerInvariant());
-			}
-			switch (key)
-			{
-				case KeyCode.KeypadEnter: return "enter";
-				case KeyCode.KeypadPlus: return "[+]";
-				case KeyCode.KeypadMinus: return "[-]";
-				case KeyCode.PageUp: return "page up";
-				case KeyCode.PageDown: return "page down";
 			}
 			return s.ToLowerInvariant();
 		}

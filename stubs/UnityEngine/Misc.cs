@@ -21,9 +21,6 @@ namespace UnityEngine
 		public static float deltaTime { get; private set; }
 		public static float fixedDeltaTime { get { return deltaTime; } }
 		public static int frameCount { get; private set; }
-		static double realtime;
-
-		public static float realtimeSinceStartup { get { return (float)realtime; } }
 
 		public static float timeScale
 		{
@@ -41,7 +38,6 @@ namespace UnityEngine
 			frameCount++;
 			deltaTime = unscaledFrameTime * scale;
 			exactTime += scale / 60.0;
-			realtime += 1.0 / 60.0;
 		}
 
 		internal static void Reset()
@@ -49,7 +45,6 @@ namespace UnityEngine
 			scale = 1f;
 			exactTime = 0;
 			frameCount = 0;
-			realtime = 0;
 			deltaTime = unscaledFrameTime;
 		}
 	}
@@ -59,13 +54,10 @@ namespace UnityEngine
 		OSXEditor,
 		OSXPlayer,
 		WindowsPlayer,
-		OSXWebPlayer,
 		OSXDashboardPlayer,
-		WindowsWebPlayer,
 		WindowsEditor,
 		IPhonePlayer,
-		Android,
-		LinuxPlayer
+		Android
 	}
 
 	public static class Application

@@ -74,7 +74,6 @@ namespace UnityEngine
 		public float maxAngularVelocity = 7f;
 		public float mass = 1f;
 		public float drag;
-		public float angularDrag = 0.05f;
 
 		public Vector3 position
 		{
@@ -164,11 +163,6 @@ namespace UnityEngine
 		}
 	}
 
-	public sealed class MeshCollider : Collider
-	{
-		public Mesh sharedMesh;
-	}
-
 	// Never sent: there are no contacts.
 	public class Collision
 	{
@@ -191,10 +185,6 @@ namespace UnityEngine
 	}
 
 	public sealed class ConfigurableJoint : Joint
-	{
-	}
-
-	public sealed class HingeJoint : Joint
 	{
 	}
 }

@@ -33,12 +33,6 @@ namespace UnityEngine
 			get { return slots; }
 			set { slots = value ?? new Material[0]; }
 		}
-
-		public Material[] sharedMaterials
-		{
-			get { return slots; }
-			set { slots = value ?? new Material[0]; }
-		}
 	}
 
 	public sealed class MeshRenderer : Renderer
@@ -66,7 +60,5 @@ namespace UnityEngine
 		public bool emit = true;
 		public bool enabled = true;
 		public Vector3 localVelocity;
-		public float minEmission;
-		public float maxEmission;
 	}
 }
