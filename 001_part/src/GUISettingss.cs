@@ -1624,7 +1624,7 @@ public class GUISettingss : MonoBehaviour
 			}
 			trackSliderPos = GUI.HorizontalSlider(new Rect(groupCenter - 280 + trackOffset, (float)Screen.height * 0.5f + 75f, 200f, 20f), trackSliderPos, 0f, trackSliderMaxPos);
 			// A dragged slider selects the track at its position, as the scroll code does.
-			if (trackSliderPos != prevTrackSliderPos && !isDownloadingRating && isOnlineTrackLoaded && isPS3TrackLoaded)
+			if (trackSliderPos != prevTrackSliderPos && trackSliderMaxPos >= 0f && !isDownloadingRating && isOnlineTrackLoaded && isPS3TrackLoaded)
 			{
 				listIndex = Mathf.RoundToInt(trackSliderPos);
 				trackSliderPos = listIndex;

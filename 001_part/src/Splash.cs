@@ -70,6 +70,10 @@ public class Splash : MonoBehaviour {
 			GUISettingss.trackList[csi] = ktrks[csi].Replace("_", " ");
 		}
 
+		// A saved online choice falls back to the originals while the online list is empty (offline).
+		if(GUISettingss.trackType == Track.ONLINE_TYPE && GUISettingss.onlineTrackList.Length == 0)
+			GUISettingss.trackType = Track.ORIGINAL_TYPE;
+
 		// Set only after all three lists are filled.
 		copyDone = true;
 		Application.LoadLevel("Settings");

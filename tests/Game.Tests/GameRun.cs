@@ -23,7 +23,7 @@ public sealed class GameRun : IDisposable
 	public GameServer Server;
 	readonly StringWriter output = new StringWriter();
 
-	public GameRun(bool withServer = false, string dataDir = null)
+	public GameRun(bool withServer = false, string dataDir = null, string serverData = null)
 	{
 		CultureInfo.DefaultThreadCurrentCulture = CultureInfo.InvariantCulture;
 		CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
@@ -32,16 +32,17 @@ public sealed class GameRun : IDisposable
 		Environment.SetEnvironmentVariable("UNITY_DATA", DataDir);
 		Environment.SetEnvironmentVariable("UNITY_SEED", "7");
 		Environment.SetEnvironmentVariable("UNITY_SERVER", null);
-		if (withServer) StartServer();
+		if (withServer) StartServer(serverData);
 		Host.Reset();
 		Host.Print = line => Printed.Add(line);
 		Scenes.RegisterAll(Path.Combine(AppContext.BaseDirectory, "Tracks"));
 		Application.LoadLevel("Splash");
 	}
 
-	public void StartServer()
+	/// <summary>Starts the stand-in server, on its own data folder unless serverData names another.</summary>
+	public void StartServer(string serverData = null)
 	{
-		Server = GameServer.Start(0, null, Path.Combine(DataDir, "server-state.txt"));
+		Server = GameServer.Start(0, serverData, Path.Combine(DataDir, "server-state.txt"));
 		Environment.SetEnvironmentVariable("UNITY_SERVER", Server.Url);
 		Host.Reset();
 	}
