@@ -7,10 +7,6 @@ namespace UnityEngine
 {
 	public enum TextureFormat
 	{
-		Alpha8 = 1,
-		ARGB4444 = 2,
-		RGB24 = 3,
-		RGBA32 = 4,
 		ARGB32 = 5
 	}
 
@@ -45,14 +41,6 @@ namespace UnityEngine
 			pixels = new Color[w * h];   // blank: all clear
 		}
 
-		public Color GetPixel(int x, int y)
-		{
-			if (w == 0 || h == 0) return Color.clear;
-			x = Mathf.Clamp(x, 0, w - 1);
-			y = Mathf.Clamp(y, 0, h - 1);
-			return pixels[y * w + x];
-		}
-
 		public void SetPixel(int x, int y, Color color)
 		{
 			if (x < 0 || y < 0 || x >= w || y >= h) return;
@@ -60,21 +48,6 @@ namespace UnityEngine
 		}
 
 		public Color[] GetPixels() { return (Color[])pixels.Clone(); }
-
-		public Color[] GetPixels(int x, int y, int blockWidth, int blockHeight)
-		{
-			CheckBlock(x, y, blockWidth, blockHeight);
-			Color[] result = new Color[blockWidth * blockHeight];
-			for (int j = 0; j < blockHeight; j++)
-				System.Array.Copy(pixels, (y + j) * w + x, result, j * blockWidth, blockWidth);
-			return result;
-		}
-
-		public void SetPixels(Color[] colors)
-		{
-			if (colors == null || colors.Length < pixels.Length) throw new ArgumentException("Array size must be at least width*height");
-			System.Array.Copy(colors, pixels, pixels.Length);
-		}
 
 		public void SetPixels(int x, int y, int blockWidth, int blockHeight, Color[] colors)
 		{
@@ -164,8 +137,6 @@ namespace UnityEngine
 	{
 		Dictionary<string, Texture> textures = new Dictionary<string, Texture>();
 
-		public Color color = Color.white;
-
 		public Shader shader;
 
 		public Material() { }
@@ -215,14 +186,12 @@ namespace UnityEngine
 		Vector3[] v = new Vector3[0];
 		int[] t = new int[0];
 		Vector2[] u = new Vector2[0];
-		Vector3[] n = new Vector3[0];
 
 		public Mesh() { }
 
 		public Vector3[] vertices { get { return (Vector3[])v.Clone(); } set { v = value != null ? (Vector3[])value.Clone() : new Vector3[0]; } }
 		public int[] triangles { get { return (int[])t.Clone(); } set { t = value != null ? (int[])value.Clone() : new int[0]; } }
 		public Vector2[] uv { get { return (Vector2[])u.Clone(); } set { u = value != null ? (Vector2[])value.Clone() : new Vector2[0]; } }
-		public Vector3[] normals { get { return (Vector3[])n.Clone(); } set { n = value != null ? (Vector3[])value.Clone() : new Vector3[0]; } }
 		public int vertexCount { get { return v.Length; } }
 
 		public void Clear()
@@ -230,7 +199,6 @@ namespace UnityEngine
 			v = new Vector3[0];
 			t = new int[0];
 			u = new Vector2[0];
-			n = new Vector3[0];
 		}
 
 		public void RecalculateNormals() { }
@@ -255,7 +223,6 @@ namespace UnityEngine
 			v = verts.ToArray();
 			t = tris.ToArray();
 			u = uvs.ToArray();
-			n = new Vector3[0];
 		}
 
 		protected internal override Object CloneObject()
@@ -264,7 +231,6 @@ namespace UnityEngine
 			m.v = (Vector3[])v.Clone();
 			m.t = (int[])t.Clone();
 			m.u = (Vector2[])u.Clone();
-			m.n = (Vector3[])n.Clone();
 			return m;
 		}
 	}

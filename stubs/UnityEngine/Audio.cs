@@ -6,9 +6,7 @@ namespace UnityEngine
 {
 	public enum AudioVelocityUpdateMode
 	{
-		Auto,
-		Fixed,
-		Dynamic
+		Dynamic = 2
 	}
 
 	public sealed class AudioClip : Object
@@ -58,11 +56,6 @@ namespace UnityEngine
 		{
 			if (isOn) Host.Print("[audio] " + gameObject.name + ": pause");
 			isOn = false;
-		}
-
-		public void PlayOneShot(AudioClip clip)
-		{
-			PlayOneShot(clip, 1f);
 		}
 
 		public void PlayOneShot(AudioClip clip, float volumeScale)

@@ -23,27 +23,14 @@ namespace UnityEngine
 			set { owner.name = value; }
 		}
 
-		public string tag
-		{
-			get { return owner.tag; }
-			set { owner.tag = value; }
-		}
-
 		public Renderer renderer { get { return owner.renderer; } }
 		public Rigidbody rigidbody { get { return owner.rigidbody; } }
 		public AudioSource audio { get { return owner.audio; } }
 		public ParticleEmitter particleEmitter { get { return owner.particleEmitter; } }
-		public Collider collider { get { return owner.collider; } }
-		public Camera camera { get { return owner.camera; } }
 
 		public Component GetComponent(Type type) { return owner.GetComponent(type); }
 		public Component GetComponent(string type) { return owner.GetComponent(type); }
 		public T GetComponent<T>() where T : Component { return owner.GetComponent<T>(); }
-		public Component[] GetComponents(Type type) { return owner.GetComponents(type); }
-		public Component GetComponentInChildren(Type type) { return owner.GetComponentInChildren(type); }
-		public Component[] GetComponentsInChildren(Type type) { return owner.GetComponentsInChildren(type); }
-		public void SendMessage(string methodName) { owner.SendMessage(methodName); }
-		public void SendMessage(string methodName, object value) { owner.SendMessage(methodName, value); }
 
 		// Engine state that a copy made by Instantiate must not share with its source.
 		internal virtual void ResetForClone() { }
@@ -181,10 +168,6 @@ namespace UnityEngine
 				return t;
 			}
 		}
-
-		public int childCount { get { return children.Count; } }
-
-		public Transform GetChild(int index) { return children[index]; }
 
 		// A child by name, or a descendant by "A/B" path.
 		public Transform Find(string name)

@@ -27,8 +27,6 @@ namespace UnityEngine
 
 	public static class GUI
 	{
-		public delegate void WindowFunction(int id);
-
 		public static GUISkin skin;
 		public static bool enabled = true;
 		public static bool changed;
@@ -130,7 +128,6 @@ namespace UnityEngine
 		// Label
 		public static void Label(Rect position, string text) { Label(position, new GUIContent(text), null); }
 		public static void Label(Rect position, Texture image) { Label(position, new GUIContent(image), null); }
-		public static void Label(Rect position, GUIContent content) { Label(position, content, null); }
 		public static void Label(Rect position, string text, GUIStyle style) { Label(position, new GUIContent(text), style); }
 		public static void Label(Rect position, Texture image, GUIStyle style) { Label(position, new GUIContent(image), style); }
 		public static void Label(Rect position, GUIContent content, GUIStyle style)
@@ -141,9 +138,6 @@ namespace UnityEngine
 		// Box
 		public static void Box(Rect position, string text) { Box(position, new GUIContent(text), null); }
 		public static void Box(Rect position, Texture image) { Box(position, new GUIContent(image), null); }
-		public static void Box(Rect position, GUIContent content) { Box(position, content, null); }
-		public static void Box(Rect position, string text, GUIStyle style) { Box(position, new GUIContent(text), style); }
-		public static void Box(Rect position, Texture image, GUIStyle style) { Box(position, new GUIContent(image), style); }
 		public static void Box(Rect position, GUIContent content, GUIStyle style)
 		{
 			Record("Box", ToScreen(position), content.text, content.image);
@@ -152,9 +146,6 @@ namespace UnityEngine
 		// Button
 		public static bool Button(Rect position, string text) { return Button(position, new GUIContent(text), null); }
 		public static bool Button(Rect position, Texture image) { return Button(position, new GUIContent(image), null); }
-		public static bool Button(Rect position, GUIContent content) { return Button(position, content, null); }
-		public static bool Button(Rect position, string text, GUIStyle style) { return Button(position, new GUIContent(text), style); }
-		public static bool Button(Rect position, Texture image, GUIStyle style) { return Button(position, new GUIContent(image), style); }
 		public static bool Button(Rect position, GUIContent content, GUIStyle style)
 		{
 			Rect screen = ToScreen(position);
@@ -164,10 +155,6 @@ namespace UnityEngine
 
 		// Toggle
 		public static bool Toggle(Rect position, bool value, string text) { return Toggle(position, value, new GUIContent(text), null); }
-		public static bool Toggle(Rect position, bool value, Texture image) { return Toggle(position, value, new GUIContent(image), null); }
-		public static bool Toggle(Rect position, bool value, GUIContent content) { return Toggle(position, value, content, null); }
-		public static bool Toggle(Rect position, bool value, string text, GUIStyle style) { return Toggle(position, value, new GUIContent(text), style); }
-		public static bool Toggle(Rect position, bool value, Texture image, GUIStyle style) { return Toggle(position, value, new GUIContent(image), style); }
 		public static bool Toggle(Rect position, bool value, GUIContent content, GUIStyle style)
 		{
 			Rect screen = ToScreen(position);
@@ -179,10 +166,6 @@ namespace UnityEngine
 
 		// SelectionGrid: cells laid out in xCount columns, row by row.
 		public static int SelectionGrid(Rect position, int selected, string[] texts, int xCount) { return SelectionGrid(position, selected, GUIContent.Temp(texts), xCount, null); }
-		public static int SelectionGrid(Rect position, int selected, Texture[] images, int xCount) { return SelectionGrid(position, selected, GUIContent.Temp(images), xCount, null); }
-		public static int SelectionGrid(Rect position, int selected, GUIContent[] content, int xCount) { return SelectionGrid(position, selected, content, xCount, null); }
-		public static int SelectionGrid(Rect position, int selected, string[] texts, int xCount, GUIStyle style) { return SelectionGrid(position, selected, GUIContent.Temp(texts), xCount, style); }
-		public static int SelectionGrid(Rect position, int selected, Texture[] images, int xCount, GUIStyle style) { return SelectionGrid(position, selected, GUIContent.Temp(images), xCount, style); }
 		public static int SelectionGrid(Rect position, int selected, GUIContent[] contents, int xCount, GUIStyle style)
 		{
 			Rect screen = ToScreen(position);
@@ -250,8 +233,6 @@ namespace UnityEngine
 
 		// DrawTexture
 		public static void DrawTexture(Rect position, Texture image) { DrawTexture(position, image, ScaleMode.StretchToFill, true, 0f); }
-		public static void DrawTexture(Rect position, Texture image, ScaleMode scaleMode) { DrawTexture(position, image, scaleMode, true, 0f); }
-		public static void DrawTexture(Rect position, Texture image, ScaleMode scaleMode, bool alphaBlend) { DrawTexture(position, image, scaleMode, alphaBlend, 0f); }
 		public static void DrawTexture(Rect position, Texture image, ScaleMode scaleMode, bool alphaBlend, float imageAspect)
 		{
 			Record("DrawTexture", ToScreen(position), null, image);
@@ -280,21 +261,6 @@ namespace UnityEngine
 			return new Rect(x0, y0, Math.Max(0, x1 - x0), Math.Max(0, y1 - y0));
 		}
 
-		// Window: recorded, then its function draws inside it as in a group. Not draggable here.
-		public static Rect Window(int id, Rect clientRect, WindowFunction func, string text) { return Window(id, clientRect, func, new GUIContent(text), null); }
-		public static Rect Window(int id, Rect clientRect, WindowFunction func, Texture image) { return Window(id, clientRect, func, new GUIContent(image), null); }
-		public static Rect Window(int id, Rect clientRect, WindowFunction func, GUIContent content) { return Window(id, clientRect, func, content, null); }
-		public static Rect Window(int id, Rect clientRect, WindowFunction func, string text, GUIStyle style) { return Window(id, clientRect, func, new GUIContent(text), style); }
-		public static Rect Window(int id, Rect clientRect, WindowFunction func, Texture image, GUIStyle style) { return Window(id, clientRect, func, new GUIContent(image), style); }
-		public static Rect Window(int id, Rect clientRect, WindowFunction func, GUIContent content, GUIStyle style)
-		{
-			Record("Window", ToScreen(clientRect), content.text, content.image);
-			BeginGroup(clientRect);
-			try { func(id); }
-			finally { EndGroup(); }
-			return clientRect;
-		}
-
 		public static void DragWindow() { }
 	}
 
@@ -302,14 +268,10 @@ namespace UnityEngine
 	{
 		public string text = "";
 		public Texture image;
-		public string tooltip = "";
 
 		public GUIContent() { }
 		public GUIContent(string text) { this.text = text; }
 		public GUIContent(Texture image) { this.text = null; this.image = image; }
-		public GUIContent(string text, Texture image) { this.text = text; this.image = image; }
-
-		public static GUIContent none { get { return new GUIContent(); } }
 
 		internal static GUIContent[] Temp(string[] texts)
 		{
@@ -317,45 +279,14 @@ namespace UnityEngine
 			for (int i = 0; i < texts.Length; i++) c[i] = new GUIContent(texts[i]);
 			return c;
 		}
-
-		internal static GUIContent[] Temp(Texture[] images)
-		{
-			GUIContent[] c = new GUIContent[images.Length];
-			for (int i = 0; i < images.Length; i++) c[i] = new GUIContent(images[i]);
-			return c;
-		}
-	}
-
-	public class GUIStyleState
-	{
-		public Texture2D background;
-		public Color textColor = Color.black;
 	}
 
 	// A plain holder; the stand-in draws nothing.
 	public class GUIStyle
 	{
 		public string name = "";
-		public int fontSize;
-		public FontStyle fontStyle;
-		public TextAnchor alignment;
-		public bool wordWrap;
-		public GUIStyleState normal = new GUIStyleState();
-		public GUIStyleState hover = new GUIStyleState();
-		public GUIStyleState active = new GUIStyleState();
 
 		public GUIStyle() { }
-		public GUIStyle(GUIStyle other)
-		{
-			name = other.name;
-			fontSize = other.fontSize;
-			fontStyle = other.fontStyle;
-			alignment = other.alignment;
-			wordWrap = other.wordWrap;
-			normal = other.normal;
-			hover = other.hover;
-			active = other.active;
-		}
 
 		public static GUIStyle none { get { return new GUIStyle { name = "none" }; } }
 
@@ -393,11 +324,6 @@ namespace UnityEngine
 				if (s != null && string.Equals(s.name, styleName, StringComparison.OrdinalIgnoreCase)) return s;
 			return null;
 		}
-
-		public GUIStyle GetStyle(string styleName)
-		{
-			return FindStyle(styleName) ?? new GUIStyle { name = styleName };
-		}
 	}
 
 	public class Event
@@ -411,42 +337,12 @@ namespace UnityEngine
 	public enum EventType
 	{
 		MouseDown = 0,
-		MouseUp = 1,
-		MouseMove = 2,
-		MouseDrag = 3,
-		KeyDown = 4,
-		KeyUp = 5,
 		ScrollWheel = 6,
-		Repaint = 7,
-		Layout = 8,
-		Used = 12
+		Repaint = 7
 	}
 
 	public enum ScaleMode
 	{
-		StretchToFill = 0,
-		ScaleAndCrop = 1,
-		ScaleToFit = 2
-	}
-
-	public enum TextAnchor
-	{
-		UpperLeft = 0,
-		UpperCenter = 1,
-		UpperRight = 2,
-		MiddleLeft = 3,
-		MiddleCenter = 4,
-		MiddleRight = 5,
-		LowerLeft = 6,
-		LowerCenter = 7,
-		LowerRight = 8
-	}
-
-	public enum FontStyle
-	{
-		Normal = 0,
-		Bold = 1,
-		Italic = 2,
-		BoldAndItalic = 3
+		StretchToFill = 0
 	}
 }

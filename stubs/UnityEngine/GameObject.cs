@@ -66,8 +66,6 @@ namespace UnityEngine
 		public Rigidbody rigidbody { get { return (Rigidbody)GetComponent(typeof(Rigidbody)); } }
 		public AudioSource audio { get { return (AudioSource)GetComponent(typeof(AudioSource)); } }
 		public ParticleEmitter particleEmitter { get { return (ParticleEmitter)GetComponent(typeof(ParticleEmitter)); } }
-		public Collider collider { get { return (Collider)GetComponent(typeof(Collider)); } }
-		public Camera camera { get { return (Camera)GetComponent(typeof(Camera)); } }
 
 		public Component AddComponent(Type componentType)
 		{

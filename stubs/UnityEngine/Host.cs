@@ -83,7 +83,7 @@ namespace UnityEngine
 				if (!go.destroyed && go.transform.parentTransform == null && !go.keepOnLoad) DestroyNow(go);
 			}
 			objects.RemoveAll(o => o.destroyed);
-			Application.SetLoaded(name, new List<string>(scenes.Keys).IndexOf(name));
+			Application.SetLoaded(name);
 			building = true;
 			try
 			{
@@ -447,7 +447,7 @@ namespace UnityEngine
 			GUI.recorded.Clear();
 			lastScreen = new List<GUIControl>();
 			PlayerPrefs.Reset();
-			Application.SetLoaded("", -1);
+			Application.SetLoaded("");
 			RenderSettings.skybox = null;
 			ReadSettings();
 		}

@@ -63,7 +63,6 @@ namespace UnityEngine
 	public static class Application
 	{
 		static string levelName = "";
-		static int levelIndex = -1;
 
 		public static RuntimePlatform platform { get { return Host.Platform; } }
 
@@ -78,12 +77,10 @@ namespace UnityEngine
 		}
 
 		public static string loadedLevelName { get { return levelName; } }
-		public static int loadedLevel { get { return levelIndex; } }
 
-		internal static void SetLoaded(string name, int index)
+		internal static void SetLoaded(string name)
 		{
 			levelName = name;
-			levelIndex = index;
 		}
 
 		// Takes effect at the end of the frame.
@@ -228,7 +225,6 @@ namespace UnityEngine
 		}
 
 		public static bool HasKey(string key) { return Values.ContainsKey(key); }
-		public static void DeleteKey(string key) { Values.Remove(key); }
 	}
 
 	public static class Debug
@@ -294,7 +290,6 @@ namespace UnityEngine
 			}
 		}
 
-		public int pixelWidth { get { return Screen.width; } }
 		public int pixelHeight { get { return Screen.height; } }
 	}
 }

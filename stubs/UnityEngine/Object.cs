@@ -239,7 +239,6 @@ namespace UnityEngine
 	{
 		internal byte[] data = new byte[0];
 
-		public string text { get { return System.Text.Encoding.UTF8.GetString(data); } }
 		public byte[] bytes { get { return (byte[])data.Clone(); } }
 	}
 }

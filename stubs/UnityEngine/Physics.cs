@@ -73,7 +73,6 @@ namespace UnityEngine
 		public Vector3 centerOfMass;
 		public float maxAngularVelocity = 7f;
 		public float mass = 1f;
-		public float drag;
 
 		public Vector3 position
 		{
@@ -81,24 +80,9 @@ namespace UnityEngine
 			set { transform.position = value; }
 		}
 
-		public Quaternion rotation
-		{
-			get { return transform.rotation; }
-			set { transform.rotation = value; }
-		}
-
-		public void AddForce(Vector3 force) { AddForce(force, ForceMode.Force); }
-
 		public void AddForce(Vector3 force, ForceMode mode)
 		{
 			velocity = velocity + Change(force, mode);
-		}
-
-		public void AddRelativeForce(Vector3 force) { AddRelativeForce(force, ForceMode.Force); }
-
-		public void AddRelativeForce(Vector3 force, ForceMode mode)
-		{
-			AddForce(transform.rotation * force, mode);
 		}
 
 		public void AddTorque(Vector3 torque) { AddTorque(torque, ForceMode.Force); }
@@ -173,7 +157,6 @@ namespace UnityEngine
 
 	public struct ContactPoint
 	{
-		public Vector3 point;
 		public Vector3 normal;
 	}
 

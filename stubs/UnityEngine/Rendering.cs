@@ -21,12 +21,6 @@ namespace UnityEngine
 			}
 		}
 
-		public Material sharedMaterial
-		{
-			get { return material; }
-			set { material = value; }
-		}
-
 		// The renderer's own array, so materials[1].mainTexture = ... changes its second material.
 		public Material[] materials
 		{

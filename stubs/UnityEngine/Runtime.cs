@@ -39,29 +39,6 @@ namespace UnityScript.Lang
 
 		public int Push(object value) { InnerList.Add(value); return InnerList.Count; }
 
-		public object Pop()
-		{
-			int last = InnerList.Count - 1;
-			object value = InnerList[last];
-			InnerList.RemoveAt(last);
-			return value;
-		}
-
-		public object Shift()
-		{
-			object value = InnerList[0];
-			InnerList.RemoveAt(0);
-			return value;
-		}
-
-		public int Unshift(object value) { InnerList.Insert(0, value); return InnerList.Count; }
-
-		public void Remove(object value)
-		{
-			for (int i = 0; i < InnerList.Count; i++)
-				if (Equals(InnerList[i], value)) { InnerList.RemoveAt(i); return; }
-		}
-
 		public bool Contains(object value)
 		{
 			for (int i = 0; i < InnerList.Count; i++)
@@ -188,7 +165,6 @@ namespace Boo.Lang.Runtime
 
 		public static string op_Addition(string lhs, string rhs) { return lhs + rhs; }
 		public static string op_Addition(string lhs, object rhs) { return lhs + Str(rhs); }
-		public static string op_Addition(object lhs, string rhs) { return Str(lhs) + rhs; }
 
 		// True when the container (a list, string or other sequence) holds the item.
 		public static bool op_Member(object item, object container)

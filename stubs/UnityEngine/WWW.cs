@@ -28,9 +28,7 @@ namespace UnityEngine
 			}
 		}
 
-		public string url { get { return address; } }
 		public bool isDone { get { return true; } }
-		public float progress { get { return 1f; } }
 		public string error { get { return failure; } }
 		public byte[] bytes { get { return data; } }
 
