@@ -61,6 +61,22 @@ public sealed class GameRun : IDisposable
 		Assert.True(Shows(text), "not shown: " + text + "\n" + Screen());
 	}
 
+	/// <summary>Starts the game with the navigation bar's Game button once it answers (the selected track has loaded).</summary>
+	public void StartGame()
+	{
+		for (int i = 0; i < 200 && !Host.Screen.Any(c => c.Text == "Game" && c.Enabled); i++) Host.Frame();
+		ClickOn("Game");
+		UntilScene("Game");
+	}
+
+	/// <summary>Carries the bike into the end goal (the stand-in for physics) and waits for the end menu.</summary>
+	public void RideToTheGoal()
+	{
+		Vector3 goal = GameObject.Find("EndGoal").transform.position;
+		Do("place Moto(Clone) " + goal.x + " " + goal.y + " 0");
+		UntilShown("Track Completed");
+	}
+
 	public void Do(params string[] commands)
 	{
 		foreach (string command in commands) Commands.Run(command, output);

@@ -11,9 +11,7 @@ public class InputTests
 		using (GameRun run = new GameRun())
 		{
 			run.UntilScene("Settings");
-			run.UntilShown("Game");
-			run.ClickOn("Game");
-			run.UntilScene("Game");
+			run.StartGame();
 			run.UntilShown("GO");
 			Rigidbody rear = GameObject.Find("Moto(Clone)").GetComponent<Moto2>().rearWheel;
 			Vector3 before = rear.angularVelocity;

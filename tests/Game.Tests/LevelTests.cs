@@ -24,8 +24,7 @@ public class LevelTests
 	{
 		Vector3 goal = GameObject.Find("EndGoal").transform.position;
 		Assert.Equal(GameObject.Find("EndPoint").transform.position.x + 100, goal.x);
-		run.Do("place Moto(Clone) " + goal.x + " " + goal.y + " 0");
-		run.UntilShown("Track Completed");
+		run.RideToTheGoal();
 	}
 
 	// Issue 6: choose a track, ride it to the end, then Replay, Restart and Next Track.
@@ -38,8 +37,7 @@ public class LevelTests
 			run.UntilShown("01 - Basics Bumps");
 			run.Do("click 632 360");
 			run.UntilShown("02 - Basics Hills");
-			run.ClickOn("Game");
-			run.UntilScene("Game");
+			run.StartGame();
 			run.UntilShown("Ready");
 			GameObject terrain = ((TerrainControl)Object.FindObjectOfType(typeof(TerrainControl))).terrains[GUISettingss.selectedTerrain];
 			Assert.True(terrain.GetComponent<MeshFilter>().mesh.vertexCount > 0, terrain.name);
@@ -88,13 +86,6 @@ public class LevelTests
 		}
 	}
 
-	/// <summary>The navigation bar answers once the selected track has loaded.</summary>
-	static void StartGame(GameRun run)
-	{
-		for (int i = 0; i < 200 && !Host.Screen.Any(c => c.Text == "Game" && c.Enabled); i++) Host.Frame();
-		run.ClickOn("Game");
-		run.UntilScene("Game");
-	}
 
 	// LevelControl: a track file of a newer version stops the level with the "requires a new
 	// version" line; a track whose file is gone sends the game back to Settings.
@@ -111,7 +102,7 @@ public class LevelTests
 			run.UntilShown("Custom");
 			run.ClickOn("Custom");
 			run.UntilShown("Newer Track");
-			StartGame(run);
+			run.StartGame();
 			run.UntilShown("requires a new version");
 			Assert.True(GUISettingss.isTrackOfNewVersion);
 			Assert.Null(GameObject.Find("Moto(Clone)"));
@@ -122,7 +113,7 @@ public class LevelTests
 			run.ClickOn("Original");
 			run.UntilShown("01 - Basics Bumps");
 			File.Delete(Path.Combine(run.DataDir, "persistent", "Tracks", "01_-_Basics_Bumps.trk"));
-			StartGame(run);
+			run.StartGame();
 			run.UntilScene("Settings");
 			Assert.DoesNotContain(run.Printed, l => l.StartsWith("[error]"));
 		}
@@ -141,7 +132,7 @@ public class LevelTests
 		using (GameRun run = new GameRun())
 		{
 			run.UntilScene("Settings");
-			StartGame(run);
+			run.StartGame();
 			run.UntilShown("GO");
 			Assert.Equal("02:05:50", Manager().FormatTime(125.5f));
 			Assert.Equal("00:00:00", Manager().FormatTime(0));
@@ -178,7 +169,7 @@ public class LevelTests
 		using (GameRun run = new GameRun())
 		{
 			run.UntilScene("Settings");
-			StartGame(run);
+			run.StartGame();
 			run.UntilShown("GO");
 			Vector3 goal = GameObject.Find("EndGoal").transform.position;
 			string at = " " + goal.x + " " + goal.y + " 0";

@@ -18,18 +18,13 @@ public class OnlineTests
 
 	static void RideToTheGoal(GameRun run)
 	{
-		Vector3 goal = GameObject.Find("EndGoal").transform.position;
-		run.Do("place Moto(Clone) " + goal.x + " " + goal.y + " 0");
-		run.UntilShown("Track Completed");
+		run.RideToTheGoal();
 		run.Do("frames 2");
 	}
 
-	/// <summary>The navigation bar answers once the selected track has loaded.</summary>
 	static void StartGame(GameRun run)
 	{
-		for (int i = 0; i < 200 && !Host.Screen.Any(c => c.Text == "Game" && c.Enabled); i++) Host.Frame();
-		run.ClickOn("Game");
-		run.UntilScene("Game");
+		run.StartGame();
 		run.UntilShown("GO");
 	}
 

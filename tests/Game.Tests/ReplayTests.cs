@@ -36,14 +36,10 @@ public class ReplayTests
 		using (GameRun run = new GameRun())
 		{
 			run.UntilScene("Settings");
-			run.UntilShown("Game");
-			run.ClickOn("Game");
-			run.UntilScene("Game");
+			run.StartGame();
 			run.UntilShown("GO");
 			run.Do("hold x", "frames 60", "release x", "frames 20", "hold x", "frames 40");
-			Vector3 goal = GameObject.Find("EndGoal").transform.position;
-			run.Do("place Moto(Clone) " + goal.x + " " + goal.y + " 0");
-			run.UntilShown("Track Completed");
+			run.RideToTheGoal();
 			string[] clips = { "BikeStart", "BikeRunning", "BikeFade" };
 			List<MotoSoundData> played = Recorder.Instance.Sounds.Where(s => s.isPlaying).ToList();
 			Assert.True(played.Count >= 4, string.Join(",", Recorder.Instance.Sounds.Select(s => s.timefr + ":" + s.clip)));
@@ -92,9 +88,7 @@ public class ReplayTests
 		using (GameRun run = new GameRun())
 		{
 			run.UntilScene("Settings");
-			run.UntilShown("Game");
-			run.ClickOn("Game");
-			run.UntilScene("Game");
+			run.StartGame();
 			run.UntilShown("GO");
 			Recorder.Instance.timeLimit = 0.01f;
 			run.Do("frames 5");
@@ -102,9 +96,7 @@ public class ReplayTests
 			float windowStart = Recorder.Instance.NewStartTime;
 			Assert.True(Recorder.Instance.ElliminateOldies && windowStart > 0);
 			List<float> ridden = Bursts(run, 300);
-			Vector3 goal = GameObject.Find("EndGoal").transform.position;
-			run.Do("place Moto(Clone) " + goal.x + " " + goal.y + " 0");
-			run.UntilShown("Track Completed");
+			run.RideToTheGoal();
 
 			run.ClickOn("Replay");
 			List<float> replayed = Bursts(run, 320);

@@ -19,9 +19,7 @@ public class TerrainTests
 		using (GameRun run = new GameRun())
 		{
 			run.UntilScene("Settings");
-			run.UntilShown("Game");
-			run.ClickOn("Game");
-			run.UntilScene("Game");
+			run.StartGame();
 			run.UntilShown("Ready");
 			TerrainControl control = (TerrainControl)UnityEngine.Object.FindObjectOfType(typeof(TerrainControl));
 			Vector3[] points = GUISettingss.currentTrackPoints;
