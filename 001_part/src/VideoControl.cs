@@ -53,5 +53,21 @@ public class VideoControl : MonoBehaviour {
 			macPlugin.enabled = true;
 		}
 	}
+	
+	// The movie starts with the replay; once the replay has ended, GameGUI marks the video saved in
+	// that frame's OnGUI, and saving ends in the next frame. The capture is the Mac plug-in's.
+	public void Update (){
+		if (saveVideo && !movieStarted){
+			movieStarted = true;
+			saving = true;
+		}
+		else if (saving && Recorder.Instance.IsPlaybackEnded){
+			saving = false;
+		}
+		else if (movieStarted && !saving){
+			movieStarted = false;
+			saveVideo = false;
+		}
+	}
 
 }

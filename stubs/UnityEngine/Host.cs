@@ -49,14 +49,18 @@ namespace UnityEngine
 			Random.Seed(seed);
 
 			int w = 1280, h = 720;
+			bool full = false;
 			string screen = Environment.GetEnvironmentVariable("UNITY_SCREEN");
 			if (!string.IsNullOrEmpty(screen))
 			{
-				string[] parts = screen.ToLowerInvariant().Split('x');
+				// "WxH", or "WxH fullscreen" for a player that starts full screen as Unity's does.
+				string[] words = screen.ToLowerInvariant().Split(' ');
+				full = words.Length == 2 && words[1] == "fullscreen";
+				string[] parts = words[0].Split('x');
 				int pw, ph;
 				if (parts.Length == 2 && int.TryParse(parts[0], out pw) && int.TryParse(parts[1], out ph)) { w = pw; h = ph; }
 			}
-			UnityEngine.Screen.Reset(w, h);
+			UnityEngine.Screen.Reset(w, h, full);
 		}
 
 		// Scenes

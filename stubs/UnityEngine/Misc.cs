@@ -119,11 +119,11 @@ namespace UnityEngine
 			isFullScreen = fullscreen;
 		}
 
-		internal static void Reset(int width, int height)
+		internal static void Reset(int width, int height, bool fullScreen)
 		{
 			screenWidth = width;
 			screenHeight = height;
-			isFullScreen = false;
+			isFullScreen = fullScreen;
 			showCursor = true;
 		}
 	}

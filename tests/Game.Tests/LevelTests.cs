@@ -86,6 +86,32 @@ public class LevelTests
 		}
 	}
 
+	// Issue 13: Save Video replays the ride without the HUD and the bar, then offers the upload
+	// sites; Restart starts the ride again.
+	[Fact]
+	public void SavedVideoEndsWithTheUploadSites()
+	{
+		using (GameRun run = new GameRun())
+		{
+			run.UntilScene("Settings");
+			run.StartGame();
+			run.UntilShown("GO");
+			run.Do("frames 30");
+			run.RideToTheGoal();
+			run.ClickOn("Save Video");
+			run.Do("frames 5");
+			Assert.False(run.Shows("Time: ") || run.Shows("New Game"), run.Screen());
+			run.UntilShown("Upload Video Sites");
+			Assert.True(run.Shows("Facebook") && run.Shows("Next Track") && run.Shows("New Game"), run.Screen());
+			run.ClickOn("YouTube");
+			Assert.Contains("[url] http://upload.youtube.com/my_videos_upload", run.Printed);
+			run.ClickOn("Restart");
+			run.Do("frames 5");
+			Assert.Equal(GameObject.Find("StartPoint").transform.position, Bike());
+			Assert.StartsWith("00:00:", TimeShown());
+			Assert.False(run.Shows("Upload Video Sites"));
+		}
+	}
 
 	// LevelControl: a track file of a newer version stops the level with the "requires a new
 	// version" line; a track whose file is gone sends the game back to Settings.

@@ -37,6 +37,31 @@ public class StartTests
 		}
 	}
 
+	// Issue 13: started full screen, the bar's Windowed Mode button (shown with the mouse at the
+	// bottom) makes the screen 960x540 and windowed, and is then gone.
+	[Fact]
+	public void WindowedModeButtonLeavesFullScreen()
+	{
+		System.Environment.SetEnvironmentVariable("UNITY_SCREEN", "1280x720 fullscreen");
+		try
+		{
+			using (GameRun run = new GameRun())
+			{
+				run.UntilScene("Settings");
+				run.Do("mouse 640 710", "frames 2");
+				run.ClickOn("Windowed Mode");
+				Assert.Equal(960, Screen.width);
+				Assert.Equal(540, Screen.height);
+				Assert.False(Screen.fullScreen);
+				Assert.False(run.Shows("Windowed Mode"));
+			}
+		}
+		finally
+		{
+			System.Environment.SetEnvironmentVariable("UNITY_SCREEN", null);
+		}
+	}
+
 	// Issue 9: no music during the splash; then each round of three songs plays every song once.
 	[Fact]
 	public void MusicPlaysEverySongOnceARoundAfterTheSplash()
