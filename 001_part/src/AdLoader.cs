@@ -90,9 +90,9 @@ public class AdLoader: MonoBehaviour {
 					File.WriteAllBytes(((addDirectory + separator) + "ads.txt"), adsUrlRequest.bytes);
 				}
 				string adsUrlText = adsUrlRequest.text;
-				// Each line must read "imageFileName|clickUrl". A line without '|' makes the index
-				// 1 lookup below throw, which ends this coroutine.
-				string[] adLines = adsUrlText.Split((char)("\n")[0]);
+				// Each line must read "imageFileName|clickUrl"; empty lines are skipped. A line
+				// without '|' makes the index 1 lookup below throw, which ends this coroutine.
+				string[] adLines = adsUrlText.Split(new char[] {(char)("\n")[0]}, System.StringSplitOptions.RemoveEmptyEntries);
 				string selectedLine = adLines[UnityEngine.Random.Range(0, (adLines).Length)];
 				string[] selectedParts = selectedLine.Split((char)("|")[0]);
 				string imageFileName = selectedParts[0];
@@ -117,7 +117,7 @@ public class AdLoader: MonoBehaviour {
 					WWW remoteImageRequest = new WWW((baseUrl + imageFileName));
 					yield return remoteImageRequest;
 					
-					if ((string.IsNullOrEmpty(remoteImageRequest.error)) && (!(adsUrlRequest.text.Contains("<HEAD>")|| adsUrlRequest.text.Contains("<head>")))) {
+					if ((string.IsNullOrEmpty(remoteImageRequest.error)) && (!(remoteImageRequest.text.Contains("<HEAD>")|| remoteImageRequest.text.Contains("<head>")))) {
 						// The image is written to disk before it is shown, so it is available
 						// offline later.
 						File.WriteAllBytes(((addDirectory + separator) + imageFileName), remoteImageRequest.bytes);

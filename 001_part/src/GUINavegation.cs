@@ -205,8 +205,8 @@ public class GUINavegation : MonoBehaviour
         {
             if (paused)
             {
-                // GUI.enabled is never reset in this method, so every later control in this OnGUI
-                // pass is also disabled until an online track is loaded.
+                // The bar is disabled until an online track is loaded; GUI.enabled is set back
+                // before the controls below it.
                 GUI.enabled = GUISettingss.isOnlineTrackLoaded;
 
                 string Text;
@@ -274,6 +274,7 @@ public class GUINavegation : MonoBehaviour
             }
         }
 
+        GUI.enabled = true;
         GUI.skin = skinalone;
         // In non-netbook mode there is only a Windowed button; no fullscreen button is offered.
         if (Application.loadedLevelName != "Editor" && showFS)

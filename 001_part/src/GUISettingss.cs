@@ -565,6 +565,7 @@ public class GUISettingss : MonoBehaviour
 					StartCoroutine_Auto(GetRating());
 				}
 			}
+			scrollcount = 0;
 		}
 		if (bodyLeanZero && (Input.GetKeyDown("left") || InputManager.GetButton("DPL", 1) || InputManager.GetButton("DPL", 2)))
 		{
@@ -1557,7 +1558,7 @@ public class GUISettingss : MonoBehaviour
 			GUI.skin = skinImage;
 			GUI.Button(new Rect(groupCenter - 280 + trackOffset, (float)Screen.height * 0.5f - 85f, 200f, 150f), string.Empty);
 			GUI.skin = skinArrowLeft;
-			if (GUI.Button(new Rect(groupCenter - 310 + trackOffset, (float)Screen.height * 0.5f - 85f, 20f, 150f), string.Empty) && isImageLoaded)
+			if (GUI.Button(new Rect(groupCenter - 310 + trackOffset, (float)Screen.height * 0.5f - 85f, 20f, 150f), string.Empty) && isImageLoaded && isOnlineTrackLoaded && isPS3TrackLoaded)
 			{
 				listIndex--;
 				isButtonPressed = true;
@@ -1580,7 +1581,7 @@ public class GUISettingss : MonoBehaviour
 				}
 			}
 			GUI.skin = skinArrowRight;
-			if (GUI.Button(new Rect(groupCenter - 70 + trackOffset, (float)Screen.height * 0.5f - 85f, 20f, 150f), string.Empty) && isImageLoaded)
+			if (GUI.Button(new Rect(groupCenter - 70 + trackOffset, (float)Screen.height * 0.5f - 85f, 20f, 150f), string.Empty) && isImageLoaded && isOnlineTrackLoaded && isPS3TrackLoaded)
 			{
 				listIndex++;
 				isButtonPressed = true;
@@ -1833,6 +1834,7 @@ public class GUISettingss : MonoBehaviour
 				// string matches this one exactly, including the "by: " prefix.
 				if ((restricted || chatRestricted) && trackAuthor != "by: quabeTix")
 				{
+					UnityEngine.Object.Destroy(trackImage);
 					trackImage = (Texture2D)UnityEngine.Object.Instantiate(restrictedImage);
 					isImageLoaded = false;
 					isOnlineTrackLoaded = true;
@@ -1859,8 +1861,8 @@ public class GUISettingss : MonoBehaviour
 				}
 				else
 				{
-					// This loop repeats only when a download succeeds but LoadOnlineTrack rejects
-					// the data. A timeout or download error ends the loop with errorLoading set.
+					// A timeout, a download error or data that LoadOnlineTrack rejects ends the loop
+					// with errorLoading set.
 					bool isLoadingFail = true;
 					while (isLoadingFail)
 					{
@@ -1926,7 +1928,8 @@ public class GUISettingss : MonoBehaviour
 							else
 							{
 								yield return null;
-								isLoadingFail = true;
+								TrackDownloader.GetInstance().errorLoading = true;
+								isLoadingFail = false;
 							}
 						}
 						else
@@ -1997,6 +2000,7 @@ public class GUISettingss : MonoBehaviour
 					track.trackName = tName;
 					track.trackType = trackType;
 				}
+				UnityEngine.Object.Destroy(trackImage);
 				trackImage = new Texture2D(200, 150, TextureFormat.ARGB32, mipmap: false);
 				if (track.LoadTrack())
 				{
@@ -2012,6 +2016,11 @@ public class GUISettingss : MonoBehaviour
 					isOnlineTrackLoaded = true;
 					isPS3TrackLoaded = true;
 					isButtonPressed = false;
+				}
+				else
+				{
+					isOnlineTrackLoaded = true;
+					isPS3TrackLoaded = true;
 				}
 			}
 			else if (listIndex > -1 && customTrackList.Length > 0)
@@ -2030,6 +2039,7 @@ public class GUISettingss : MonoBehaviour
 					track.trackName = tName;
 					track.trackType = trackType;
 				}
+				UnityEngine.Object.Destroy(trackImage);
 				trackImage = new Texture2D(200, 150, TextureFormat.ARGB32, mipmap: false);
 				if (track.LoadCustomTrack())
 				{
@@ -2045,6 +2055,11 @@ public class GUISettingss : MonoBehaviour
 					isOnlineTrackLoaded = true;
 					isPS3TrackLoaded = true;
 					isButtonPressed = false;
+				}
+				else
+				{
+					isOnlineTrackLoaded = true;
+					isPS3TrackLoaded = true;
 				}
 			}
 		}

@@ -348,9 +348,8 @@ public class Moto2 : MonoBehaviour
 			{
 				return;
 			}
-			// Flip tracking uses isFrontOnAir/isRearOnAir, which are player 1's flags even for
-			// player 2.
-			if (isFrontOnAir && isRearOnAir)
+			// Flip tracking uses the wheel air flags of this bike's player.
+			if ((playerNumber == 1 && isFrontOnAir && isRearOnAir) || (playerNumber == 2 && isFrontOnAir2 && isRearOnAir2))
 			{
 				// A full flip needs z to pass through 90-180, then 180-270, then 270 or more,
 				// while still rotating the same way. Touching ground resets progress.

@@ -117,7 +117,7 @@ public class MotoSound : MonoBehaviour
 	public virtual void Update()
 	{
 		myAudio.volume = GUISettingss.volumeFX;
-		if (isInGame && Recorder.Instance.IsRestart)
+		if (isInGame && !isCrashedBike && Recorder.Instance.IsRestart)
 		{
 			((CollectionBase)timesSoundedArray).Clear();
 			timesSoundedArray.Add(new QuickMotoSoundData(0f, 0, 0));
@@ -301,9 +301,12 @@ public class MotoSound : MonoBehaviour
 				myAudio.PlayOneShot(sndIdleExplodBike, UnityEngine.Random.Range(GUISettingss.volumeFX * 0.25f, GUISettingss.volumeFX));
 				smokeEmmiter.emit = true;
 			}
-			else if (!(timesSounded[latestFrame].sPitch <= 0.5f) && !myAudio.isPlaying)
+			else if (!(timesSounded[latestFrame].sPitch <= 0.5f))
 			{
-				myAudio.Play();
+				if (!myAudio.isPlaying)
+				{
+					myAudio.Play();
+				}
 			}
 			else if (!(timesSounded[latestFrame].sVolume <= 0.5f))
 			{

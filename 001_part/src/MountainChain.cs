@@ -120,6 +120,7 @@ public class MountainChain : MonoBehaviour
 					Destroy(item.gameObject);
 				}
 			plantsArr.Clear();
+            Destroy((collider2.GetComponent(typeof(MeshFilter)) as MeshFilter).mesh);
             Destroy(collider2);
         }
         else Init();
@@ -337,7 +338,7 @@ public class MountainChain : MonoBehaviour
                 // mountainWidthFactor, while the left side and the ridge are not.
                 myMeshVertices[j * arrayLength + i] = new Vector3(startX + i*deltaX,
                                                         UnityBuiltins.parseFloat((mountainData[i] as Array)[j].ToString()),
-                                                        startZ + (j+baseSideOffset-origBaseOffset-1)*deltaZ);
+                                                        startZ + (j+baseSideOffset-origBaseOffset+1)*deltaZ);
                 
                 // In CanPLant
                 if(j >= baseSideOffset + 6 && j < arrayWidth-1 &&                   // leftmargin + plant width < lastposition

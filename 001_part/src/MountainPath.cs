@@ -254,7 +254,7 @@ public class MountainPath : UnityEngine.MonoBehaviour
             {
                 height = UnityScript.Lang.UnityBuiltins.parseFloat(((UnityScript.Lang.Array)mountainData[arrayLength - sideDownOffset - 1])[j].ToString()) + GUISettingss.maxLineHeight + downHeight;
                 lerpRes = -height / UnityEngine.Mathf.Pow(sideDownOffset, 2);
-                ((UnityScript.Lang.Array)mountainData[i])[j] = UnityScript.Lang.UnityBuiltins.parseFloat(((UnityScript.Lang.Array)mountainData[arrayLength - sideDownOffset - 1])[j].ToString()) + (lerpRes * UnityEngine.Mathf.Pow(i - arrayLength + sideDownOffset, 2)) + (UnityEngine.Random.Range(-noiseAmplitude, noiseAmplitude) * 100);
+                ((UnityScript.Lang.Array)mountainData[i])[j] = UnityScript.Lang.UnityBuiltins.parseFloat(((UnityScript.Lang.Array)mountainData[arrayLength - sideDownOffset - 1])[j].ToString()) + (lerpRes * UnityEngine.Mathf.Pow(i - arrayLength + sideDownOffset + 1, 2)) + (UnityEngine.Random.Range(-noiseAmplitude, noiseAmplitude) * 100);
             }
         }
     }
@@ -450,7 +450,7 @@ public class MountainPath : UnityEngine.MonoBehaviour
             }
         }
         float px = 1.0f / (terrainLengthOffsetted - 1);
-        float pz = 1.0f / ((baseSideOffset + 3) - 1);
+        float pz = 1.0f / (3 - 1);
         int i = 0;
         int j = 0;
         for (i = myColliderOffset; i < (arrayLength - myColliderOffset); i++)

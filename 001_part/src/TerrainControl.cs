@@ -228,8 +228,8 @@ public class TerrainControl : MonoBehaviour
 			( ( WoodTrack ) terrains[currentIndex].GetComponent( typeof( WoodTrack ) ) ).ActivateTerrain();
 		}
 		
-		// Always the day skybox, even after a night setup.
-		RenderSettings.skybox = skyboxes[currentIndex];
+		// The night skybox in a night game, as ActivateTerrain sets it.
+		RenderSettings.skybox = skyboxes[( Application.loadedLevelName == "Game" && GUISettingss.nightMode ) ? currentIndex + 4 : currentIndex];
 	}
 
 	public virtual Texture2D[] GetTerrainImages()

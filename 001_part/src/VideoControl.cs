@@ -25,10 +25,12 @@ public class Shell : MonoBehaviour {
 	public static string shell (string filename, string arguments)
 	{
 	    Process p = shellp(filename, arguments);
-	    // Output is read to the end before waiting, because waiting first can block once the child
-	    // fills the redirected output pipe.
+	    // The error stream is drained in the background and output is read to the end before
+	    // waiting, because waiting first can block once the child fills a redirected pipe.
+	    p.BeginErrorReadLine ();
 	    string s = p.StandardOutput.ReadToEnd ();
 	    p.WaitForExit ();
+	    p.Dispose ();
 	    return s;
 	}
 

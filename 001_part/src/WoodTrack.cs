@@ -84,10 +84,11 @@ public class WoodTrack : MonoBehaviour {
 		
 		var result = new UnityScript.Lang.Array();
 		// Widens the flat run at each end to match the smoothed point spacing, e.g. sideOffset 3
-		// with lineSmoothFactor 2 becomes 3 + 2*2 = 7. This changes the field in place, so
+		// with lineSmoothFactor 2 becomes 3 + 3*2 = 9, so row i*(lineSmoothFactor+1) stands at
+		// unsmoothed point i, as AddTrackPillars reads it. This changes the field in place, so
 		// DeactivateTerrain must restore it before the next activation or it would grow every
 		// time.
-		sideOffset += (sideOffset-1) * lineSmoothFactor;
+		sideOffset += sideOffset * lineSmoothFactor;
 		hasChanged = true;
 
 		innerArray = Smoother.SmoothArray(GUISettingss.currentTrackPoints, lineSmoothFactor);

@@ -165,6 +165,7 @@ public class DesertDunes : MonoBehaviour
                 UnityRuntimeServices.Update(enumerator, plant);
             }
             this.plantsArr.Clear();
+            Object.Destroy((Object)((MeshFilter)this.collider2.GetComponent("MeshFilter")).mesh);
             Object.Destroy((Object)this.collider2);
         }
         else
@@ -448,7 +449,7 @@ public class DesertDunes : MonoBehaviour
             {
                 if (this.baseSideOffset + 2 < j)
                 {
-                    this.myMeshVertices[j * this.arrayLength + i] = new Vector3(startX + i * stepX, UnityBuiltins.parseFloat(((Array)this.mountainData[i])[j].ToString()), startZ + (j + this.baseSideOffset - this.origBaseOffset - 1) * lineWidth);
+                    this.myMeshVertices[j * this.arrayLength + i] = new Vector3(startX + i * stepX, UnityBuiltins.parseFloat(((Array)this.mountainData[i])[j].ToString()), startZ + (j + this.baseSideOffset - this.origBaseOffset + 1) * lineWidth);
                     // A cell is plantable when its steepest slope to any of its four neighbours
                     // stays below maxSlope.
                     if (this.baseSideOffset + 6 <= j && j < this.arrayWidth - 1 && this.sideDownOffset <= i && i < this.arrayLength - this.sideDownOffset)

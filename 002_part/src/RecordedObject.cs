@@ -81,7 +81,8 @@ public class RecordedObject : MonoBehaviour {
 			latestFrame = 0;
 			
 			// A disabled script means playback took control; restart hands physics and the script
-			// back.
+			// back, and the next playback takes control again.
+			wasDone = false;
 			if(!theScript.enabled) {
 				if(obj.rigidbody) {
 					obj.rigidbody.isKinematic = false;
@@ -115,7 +116,7 @@ public class RecordedObject : MonoBehaviour {
 	            obj.rotation = new Quaternion((framesData[0] as RecordData).dataRot[0], (framesData[0] as RecordData).dataRot[1], (framesData[0] as RecordData).dataRot[2], (framesData[0] as RecordData).dataRot[3]);
 			}
 		} else if(Recorder.Instance.IsPlayback) {
-			// wasDone makes this block run once per object for the whole playback.
+			// wasDone makes this block run once per object until the next restart.
 			if(theScript.enabled && !wasDone) {
 				// Inicializar a reproducción
 				wasDone = true;

@@ -85,9 +85,11 @@ public class RecordedParticle : MonoBehaviour {
 		} else if(Recorder.Instance.IsStopping) {
 			isPlayback = false;
 			latestFrame = 0;
-			// Reads sample 0, so an empty list throws here and again when playback starts.
-			bikeParticleEmitter.emit = (framesData[0] as ParticleRecordData).isEmitting;
-			bikeParticleEmitter.localVelocity = new Vector3((framesData[0] as ParticleRecordData).pVel, 15.0f, 0.0f);
+			// Sample 0, when there is one, sets the emitter back to its first state.
+			if(framesData.Count > 0) {
+				bikeParticleEmitter.emit = (framesData[0] as ParticleRecordData).isEmitting;
+				bikeParticleEmitter.localVelocity = new Vector3((framesData[0] as ParticleRecordData).pVel, 15.0f, 0.0f);
+			}
 			
 			if(!bikeParticleEmitter.enabled) {
 				bikeParticleEmitter.enabled = true;
@@ -103,8 +105,10 @@ public class RecordedParticle : MonoBehaviour {
 				// Inicializar la reproducción
 				isPlayback = true;
 				latestFrame = 0;
-				bikeParticleEmitter.emit = (framesData[0] as ParticleRecordData).isEmitting;
-				bikeParticleEmitter.localVelocity = new Vector3((framesData[0] as ParticleRecordData).pVel, 15.0f, 0.0f);
+				if(framesData.Count > 0) {
+					bikeParticleEmitter.emit = (framesData[0] as ParticleRecordData).isEmitting;
+					bikeParticleEmitter.localVelocity = new Vector3((framesData[0] as ParticleRecordData).pVel, 15.0f, 0.0f);
+				}
 			}
 			
 			PlayFrameData(Time.time - Recorder.Instance.StartTime);

@@ -208,6 +208,9 @@ public class Recorder : MonoBehaviour
     GameObject staticBike2;
     GameObject staticBikeGH;
     GameObject staticBikeGH2;
+    // The parts of each rider's placed bikes, so that a removal finds only that rider's loose parts.
+    List<Component> staticParts = new List<Component>();
+    List<Component> staticParts2 = new List<Component>();
     int[] bikeStyles;
     public bool isPlaybackEnded = false;
     public void Update()
@@ -468,22 +471,22 @@ public class Recorder : MonoBehaviour
                    {
                        Destroy(staticBike);
                        Destroy(staticBikeGH);
-                       Destroy(GameObject.Find("S_FrontWheel"));
-                       Destroy(GameObject.Find("S_FrontWheel2"));
-                       Destroy(GameObject.Find("S_Manubrio"));
-                       Destroy(GameObject.Find("S_RearWheel"));
-                       Destroy(GameObject.Find("S_RearWheel2"));
-                       Destroy(GameObject.Find("S_Pinchazo Trasero"));
-                       Destroy(GameObject.Find("S_Pinchazo Delantero"));
+                       Destroy(FindPart(staticParts, "S_FrontWheel"));
+                       Destroy(FindPart(staticParts, "S_FrontWheel2"));
+                       Destroy(FindPart(staticParts, "S_Manubrio"));
+                       Destroy(FindPart(staticParts, "S_RearWheel"));
+                       Destroy(FindPart(staticParts, "S_RearWheel2"));
+                       Destroy(FindPart(staticParts, "S_Pinchazo Trasero"));
+                       Destroy(FindPart(staticParts, "S_Pinchazo Delantero"));
                        if (withGhosts)
                        {
-                           Destroy(GameObject.Find("S_FrontWheel"));
-                           Destroy(GameObject.Find("S_FrontWheel2"));
-                           Destroy(GameObject.Find("S_Manubrio"));
-                           Destroy(GameObject.Find("S_RearWheel"));
-                           Destroy(GameObject.Find("S_RearWheel2"));
-                           Destroy(GameObject.Find("S_Pinchazo Trasero"));
-                           Destroy(GameObject.Find("S_Pinchazo Delantero"));
+                           Destroy(FindPart(staticParts, "S_FrontWheel"));
+                           Destroy(FindPart(staticParts, "S_FrontWheel2"));
+                           Destroy(FindPart(staticParts, "S_Manubrio"));
+                           Destroy(FindPart(staticParts, "S_RearWheel"));
+                           Destroy(FindPart(staticParts, "S_RearWheel2"));
+                           Destroy(FindPart(staticParts, "S_Pinchazo Trasero"));
+                           Destroy(FindPart(staticParts, "S_Pinchazo Delantero"));
                        }
                  
                    }
@@ -493,12 +496,14 @@ public class Recorder : MonoBehaviour
                        // are their ghosts. Layer 15 is applied only when ghosts are shown.
                        staticBike = (GameObject)Instantiate(bikes[framesData[latestFrame].isMale ? 0 : 1], framesData[latestFrame].pos, framesData[latestFrame].rot);
                        staticBike.transform.Find("TRIAL").gameObject.SendMessage("ChangeStyle", bikeStyles[0]);
+                       staticParts.AddRange(staticBike.GetComponentsInChildren(typeof(Transform)));
                        if (withGhosts)
                        { 
                         
                            SetLayerRecursively(staticBike, 15);
                            staticBikeGH = (GameObject)Instantiate(bikes[framesData[latestFrame].isMale ? 2 : 3], framesData[latestFrame].pos, framesData[latestFrame].rot);
                            staticBikeGH.transform.Find("TRIAL").gameObject.SendMessage("ChangeStyle", bikeStyles[0]);
+                           staticParts.AddRange(staticBikeGH.GetComponentsInChildren(typeof(Transform)));
                        }
                    }
             }
@@ -514,22 +519,22 @@ public class Recorder : MonoBehaviour
                 {
                     Destroy(staticBike2);
                     Destroy(staticBikeGH2);
-                    Destroy(GameObject.Find("S_FrontWheel"));
-                    Destroy(GameObject.Find("S_FrontWheel2"));
-                    Destroy(GameObject.Find("S_Manubrio"));
-                    Destroy(GameObject.Find("S_RearWheel"));
-                    Destroy(GameObject.Find("S_RearWheel2"));
-                    Destroy(GameObject.Find("S_Pinchazo Trasero"));
-                    Destroy(GameObject.Find("S_Pinchazo Delantero"));
+                    Destroy(FindPart(staticParts2, "S_FrontWheel"));
+                    Destroy(FindPart(staticParts2, "S_FrontWheel2"));
+                    Destroy(FindPart(staticParts2, "S_Manubrio"));
+                    Destroy(FindPart(staticParts2, "S_RearWheel"));
+                    Destroy(FindPart(staticParts2, "S_RearWheel2"));
+                    Destroy(FindPart(staticParts2, "S_Pinchazo Trasero"));
+                    Destroy(FindPart(staticParts2, "S_Pinchazo Delantero"));
                     if (withGhosts)
                     {
-                        Destroy(GameObject.Find("S_FrontWheel"));
-                        Destroy(GameObject.Find("S_FrontWheel2"));
-                        Destroy(GameObject.Find("S_Manubrio"));
-                        Destroy(GameObject.Find("S_RearWheel"));
-                        Destroy(GameObject.Find("S_RearWheel2"));
-                        Destroy(GameObject.Find("S_Pinchazo Trasero"));
-                        Destroy(GameObject.Find("S_Pinchazo Delantero"));
+                        Destroy(FindPart(staticParts2, "S_FrontWheel"));
+                        Destroy(FindPart(staticParts2, "S_FrontWheel2"));
+                        Destroy(FindPart(staticParts2, "S_Manubrio"));
+                        Destroy(FindPart(staticParts2, "S_RearWheel"));
+                        Destroy(FindPart(staticParts2, "S_RearWheel2"));
+                        Destroy(FindPart(staticParts2, "S_Pinchazo Trasero"));
+                        Destroy(FindPart(staticParts2, "S_Pinchazo Delantero"));
                     }
 
                 }
@@ -537,6 +542,7 @@ public class Recorder : MonoBehaviour
                 {
                     staticBike2 = (GameObject)Instantiate(bikes[framesData2[latestFrame2].isMale ? 0 : 1], framesData2[latestFrame2].pos, framesData2[latestFrame2].rot);
                     staticBike2.transform.Find("TRIAL").gameObject.SendMessage("ChangeStyle", bikeStyles[1]);
+                    staticParts2.AddRange(staticBike2.GetComponentsInChildren(typeof(Transform)));
                     // The suffix "2" lets the playback and stop clear-up find the second rider's
                     // bikes by name.
                     staticBike2.name += "2";
@@ -545,12 +551,30 @@ public class Recorder : MonoBehaviour
                         SetLayerRecursively(staticBike2, 20);
                         staticBikeGH2 = (GameObject)Instantiate(bikes[framesData2[latestFrame2].isMale ? 2 : 3], framesData2[latestFrame2].pos, framesData2[latestFrame2].rot);
                         staticBikeGH2.transform.Find("TRIAL").gameObject.SendMessage("ChangeStyle", bikeStyles[1]);
+                        staticParts2.AddRange(staticBikeGH2.GetComponentsInChildren(typeof(Transform)));
                         staticBikeGH2.name += "2";
                     }
                 }
             }
     }
 
+
+    /// <summary>
+    /// The first part of that name among a rider's placed bikes, taken off the list so that the
+    /// next call finds the ghost's; a part of the other rider never matches.
+    /// </summary>
+    GameObject FindPart(List<Component> parts, string name)
+    {
+        foreach (Component part in parts)
+        {
+            if (part != null && part.name == name)
+            {
+                parts.Remove(part);
+                return part.gameObject;
+            }
+        }
+        return null;
+    }
 
     /// <summary>
     /// Sets the layer on the object and every descendant, depth first.

@@ -121,8 +121,8 @@ public class RecorderRollerSound : MonoBehaviour
         if (!Recorder.Instance.WillPlaySound)
             return;
 
-        if (framesData.Count > latestFrame + 1)
-            if (timefr >= framesData[latestFrame + 1].timefr)
+        if (framesData.Count > latestFrame)
+            if (timefr >= framesData[latestFrame].timefr)
                 latestFrame++;
 
 
