@@ -1,5 +1,6 @@
 using System.IO;
 using System.Linq;
+using System.Threading.Tasks;
 using UnityEngine;
 using Xunit;
 
@@ -212,5 +213,68 @@ public class LevelTests
 			run.Do("place Moto(Clone)" + at, "frames 2");
 			Assert.Equal(2, EndSensor.winner);
 		}
+	}
+
+	// Moto2: player 2's bike counts a flip by its own wheels in the air, not by player 1's.
+	[Fact]
+	public void SecondPlayersFlipCountsByItsOwnWheels()
+	{
+		using (GameRun run = new GameRun())
+		{
+			run.UntilScene("Settings");
+			run.StartGame();
+			run.UntilShown("GO");
+			LevelControl level = (LevelControl)Object.FindObjectOfType(typeof(LevelControl));
+			GameObject second = (GameObject)Object.Instantiate(level.bike, new Vector3(0, 600, 0), Quaternion.identity);
+			second.name = "Moto2";
+			run.Do("frames 2");
+			GUISettingss.isCameraReady2 = true;
+			Moto2.isFrontOnAir = Moto2.isRearOnAir = false;
+			Moto2.isFrontOnAir2 = Moto2.isRearOnAir2 = true;
+			for (int angle = 10; angle < 360; angle += 10)
+			{
+				second.transform.rotation = Quaternion.Euler(0, 0, angle);
+				second.rigidbody.angularVelocity = new Vector3(0, 0, 0.5f);
+				Host.Frame();
+			}
+			Assert.Equal(1, second.GetComponent<Moto2>().flipCounter);
+		}
+	}
+
+	// A crashed bike (MotoSound with isCrashedBike) keeps no sound list, and a restart leaves it be.
+	[Fact]
+	public void RestartWithACrashedBikeInTheScene()
+	{
+		using (GameRun run = new GameRun())
+		{
+			run.UntilScene("Settings");
+			run.StartGame();
+			run.UntilShown("GO");
+			GameObject crashed = new GameObject("Moto_Crashed");
+			crashed.AddComponent<Rigidbody>();
+			crashed.AddComponent<AudioSource>().clip = Host.CreateClip("Crash", 1);
+			GameObject trial = new GameObject("TRIAL");
+			trial.transform.parent = crashed.transform;
+			GameObject smoke = new GameObject("Smoke");
+			smoke.transform.parent = trial.transform;
+			smoke.AddComponent<ParticleEmitter>();
+			MotoSound sound = crashed.AddComponent<MotoSound>();
+			sound.isCrashedBike = true;
+			sound.kickSound = sound.sndIdleExplodBike = Host.CreateClip("Kick", 1);
+			run.Do("frames 60");
+			run.RideToTheGoal();
+			run.ClickOn("Restart");
+			run.Do("frames 5");
+			Assert.DoesNotContain(run.Printed, l => l.StartsWith("[error]"));
+		}
+	}
+
+	// VideoControl's Shell: a child that writes much to its error stream still ends and its output is read.
+	[Fact]
+	public async Task ShellReadsTheOutputOfAChildThatFillsItsErrorStream()
+	{
+		Task<string> shell = Task.Run(() => Shell.shell("/bin/sh", "-c \"head -c 300000 /dev/zero >&2; echo done\""));
+		Assert.Same(shell, await Task.WhenAny(shell, Task.Delay(20000)));
+		Assert.Equal("done\n", await shell);
 	}
 }

@@ -139,4 +139,54 @@ public class OnlineTests
 		}
 		Directory.Delete(serverData, true);
 	}
+
+	/// <summary>A data folder for the stand-in server holding the named files of its own data folder.</summary>
+	static string ServerData(params string[] files)
+	{
+		string serverData = Path.Combine(Path.GetTempPath(), "gametest-server-" + Guid.NewGuid().ToString("N"));
+		foreach (string file in files)
+		{
+			Directory.CreateDirectory(Path.GetDirectoryName(Path.Combine(serverData, file)));
+			File.Copy(Path.Combine(GameServer.DefaultDataDir(), file), Path.Combine(serverData, file));
+		}
+		return serverData;
+	}
+
+	// AdLoader: an ad list that ends with a newline still shows its ad.
+	[Fact]
+	public void AdListEndingWithANewlineShowsItsAd()
+	{
+		string serverData = ServerData("ads/ad_one.jpg");
+		File.WriteAllText(Path.Combine(serverData, "ads", "adsouya.txt"), "ad_one.jpg|http://www.gamesite.example/Motorbike/\n");
+		using (GameRun run = new GameRun(withServer: true, serverData: serverData))
+		{
+			run.UntilScene("Settings");
+			Host.Frames(10);
+			Assert.NotNull(Ad());
+		}
+		Directory.Delete(serverData, true);
+	}
+
+	// An online track whose downloaded file does not load ends its download: no image, and the
+	// menu is no longer waiting for it.
+	[Fact]
+	public void OnlineTrackThatDoesNotLoadEndsItsDownload()
+	{
+		string serverData = ServerData("tracks/A_Desert_Run.trk");
+		File.WriteAllText(Path.Combine(serverData, "tracks", "B_Broken.trk"), "version=1\nauthor=someone\n");
+		using (GameRun run = new GameRun(withServer: true, serverData: serverData))
+		{
+			run.UntilScene("Settings");
+			Host.Frames(5);
+			run.ClickOn("Online");
+			run.UntilShown("by: rider42");
+			for (int i = 0; i < 100 && !GUISettingss.isOnlineTrackLoaded; i++) Host.Frame();
+			run.Do("click 632 360");
+			run.UntilShown("2_Broken");
+			for (int i = 0; i < 300 && Shown("NoImage(Clone)") == 0; i++) Host.Frame();
+			Assert.Equal(1, Shown("NoImage(Clone)"));
+			Assert.True(GUISettingss.isOnlineTrackLoaded);
+		}
+		Directory.Delete(serverData, true);
+	}
 }

@@ -148,4 +148,136 @@ public class ReplayTests
 			Assert.Equal(new[] { "play Fade" }, frames.Skip(4).Where(f => f.Length > 0));
 		}
 	}
+
+	/// <summary>An empty scene with the main camera (with its music) and the recorder.</summary>
+	static Recorder EmptyScene()
+	{
+		Host.RegisterScene("Empty", () => { });
+		Application.LoadLevel("Empty");
+		Host.Frame();
+		GameObject camera = new GameObject("Main Camera");
+		camera.tag = "MainCamera";
+		camera.AddComponent<Camera>();
+		camera.AddComponent<AudioSource>().clip = Host.CreateClip("Music", 10);
+		return new GameObject("Recorder").AddComponent<Recorder>();
+	}
+
+	// RecordedObject: a restart hands the object back to its script and physics, and every replay
+	// after it takes control again.
+	[Fact]
+	public void EveryReplayAfterARestartTakesControlOfARecordedObject()
+	{
+		using (GameRun run = new GameRun())
+		{
+			Recorder recorder = EmptyScene();
+			GameObject crate = new GameObject("Crate");
+			crate.AddComponent<Rigidbody>();
+			Crate script = crate.AddComponent<Crate>();
+			Host.Frame();
+			recorder.RegisterRecordedObject(crate.transform, "Crate", false, true);
+			for (int replay = 0; replay < 2; replay++)
+			{
+				recorder.StartRecording();
+				Host.Frames(30);
+				recorder.StopRecording();
+				recorder.StartPlayback(false);
+				Host.Frames(2);
+				Assert.False(script.enabled, "replay " + replay);
+				Assert.True(crate.rigidbody.isKinematic);
+				recorder.SetRestart();
+				Host.Frames(2);
+				Assert.True(script.enabled);
+				Assert.False(crate.rigidbody.isKinematic);
+			}
+		}
+	}
+
+	// RecorderRollerSound eases the replayed pitch from one sample toward the next.
+	[Fact]
+	public void ReplayedRollerPitchEasesBetweenSamples()
+	{
+		using (GameRun run = new GameRun())
+		{
+			Recorder recorder = EmptyScene();
+			GameObject roller = new GameObject("Roller");
+			AudioSource source = roller.AddComponent<AudioSource>();
+			source.clip = Host.CreateClip("Roll", 100);
+			RecorderRollerSound sound = roller.AddComponent<RecorderRollerSound>();
+			sound.InitScript(1);
+			Host.Frame();
+			recorder.StartRecording();
+			source.Play();
+			source.pitch = 1;
+			Host.Frames(40);
+			source.pitch = 2;
+			Host.Frames(40);
+			recorder.StopRecording();
+			source.pitch = 1;
+			recorder.StartPlayback(true);
+			List<float> pitches = new List<float>();
+			for (int i = 0; i < 80; i++)
+			{
+				Host.Frame();
+				pitches.Add(source.pitch);
+			}
+			Assert.Contains(pitches, p => p > 1.05f && p < 1.95f);
+			Assert.InRange(pitches.Last(), 1.95f, 2.05f);
+		}
+	}
+
+	// A replay right after a restart, before the bike's smoke (RecordedParticle) was sampled,
+	// plays and stops without errors.
+	[Fact]
+	public void ReplayRightAfterARestartBeforeAnySmokeSample()
+	{
+		using (GameRun run = new GameRun())
+		{
+			run.UntilScene("Settings");
+			run.StartGame();
+			run.UntilShown("GO");
+			run.Do("frames 30");
+			run.RideToTheGoal();
+			run.ClickOn("Restart");
+			run.Do("frames 2");
+			run.RideToTheGoal();
+			run.ClickOn("Replay");
+			run.Do("frames 10");
+			ClickOnTexture(run, "Stop");
+			run.Do("frames 10");
+			Assert.DoesNotContain(run.Printed, l => l.StartsWith("[error]"));
+		}
+	}
+
+	// Recorder: a rider's removal takes away that rider's replay bike and parts; the other rider's
+	// bike keeps its wheels.
+	[Fact]
+	public void RemovingOneRidersReplayBikeLeavesTheOthersParts()
+	{
+		using (GameRun run = new GameRun())
+		{
+			run.UntilScene("Settings");
+			run.StartGame();
+			run.UntilShown("GO");
+			Recorder recorder = Recorder.Instance;
+			run.Do("frames 5");
+			recorder.RegisterBike2(true, 0, new Vector3(0, 300, 0), Quaternion.identity, false);
+			run.Do("frames 5");
+			recorder.RegisterBike(true, 0, new Vector3(200, 300, 0), Quaternion.identity, false);
+			run.Do("frames 5");
+			recorder.KillBike();
+			run.Do("frames 30");
+			run.RideToTheGoal();
+			run.ClickOn("Replay");
+			run.Do("frames 60");
+			GameObject second = GameObject.Find("Moto_Static(Clone)2");
+			Assert.NotNull(second.transform.Find("S_FrontWheel"));
+			Assert.NotNull(second.transform.Find("S_RearWheel"));
+			Assert.Null(GameObject.Find("Moto_Static(Clone)"));
+		}
+	}
+}
+
+/// <summary>A script that a recorded object's replay turns off and a restart turns on again.</summary>
+public class Crate : MonoBehaviour
+{
 }

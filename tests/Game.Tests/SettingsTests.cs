@@ -1,3 +1,4 @@
+using System.IO;
 using System.Reflection;
 using UnityEngine;
 using Xunit;
@@ -72,6 +73,22 @@ public class SettingsTests
 			string shown = "";
 			foreach (Texture2D star in settings.stars) shown += star == settings.fullstar ? "F" : star == settings.halfstar ? "H" : "E";
 			Assert.Equal(stars, shown);
+		}
+	}
+
+	// A listed track whose file no longer loads does not stop the arrows: the next one still shows.
+	[Fact]
+	public void ArrowsMoveOnPastATrackThatNoLongerLoads()
+	{
+		using (GameRun run = new GameRun())
+		{
+			run.UntilScene("Settings");
+			run.UntilShown("01 - Basics Bumps");
+			File.Delete(Path.Combine(run.DataDir, "persistent", "Tracks", "02_-_Basics_Hills.trk"));
+			run.Do("click 632 360");
+			run.UntilShown("02 - Basics Hills");
+			run.Do("frames 2", "click 632 360");
+			run.UntilShown("03 - Jumps Steps", 200);
 		}
 	}
 

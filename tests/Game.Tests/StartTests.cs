@@ -62,6 +62,30 @@ public class StartTests
 		}
 	}
 
+	// GUINavegation: while a track is loading the bar's buttons wait for it, but the Windowed Mode
+	// button below them still answers.
+	[Fact]
+	public void WindowedModeAnswersWhileATrackIsLoading()
+	{
+		System.Environment.SetEnvironmentVariable("UNITY_SCREEN", "1280x720 fullscreen");
+		try
+		{
+			using (GameRun run = new GameRun())
+			{
+				run.UntilScene("Settings");
+				GUISettingss.isOnlineTrackLoaded = false;
+				run.Do("mouse 640 710", "frames 2");
+				Assert.False(Host.Screen.First(c => c.Text == "Settings").Enabled);
+				run.ClickOn("Windowed Mode");
+				Assert.False(Screen.fullScreen);
+			}
+		}
+		finally
+		{
+			System.Environment.SetEnvironmentVariable("UNITY_SCREEN", null);
+		}
+	}
+
 	// Issue 9: no music during the splash; then each round of three songs plays every song once.
 	[Fact]
 	public void MusicPlaysEverySongOnceARoundAfterTheSplash()

@@ -46,6 +46,49 @@ public class TerrainTests
 		}
 	}
 
+	// The terrain grids keep the track's columns and rows: MountainPath's track texture spans the
+	// track's width, DesertDunes' first dune column stands beyond the track edge (with no smoothing
+	// and width factor 1), and WoodTrack's pillars, with smoothing, stand as many blocks high as
+	// their own point's height gives.
+	[Fact]
+	public void TerrainGridsKeepTheTrackColumnsAndRows()
+	{
+		using (GameRun run = new GameRun())
+		{
+			run.UntilScene("Settings");
+			run.StartGame();
+			run.UntilShown("Ready");
+			TerrainControl control = (TerrainControl)UnityEngine.Object.FindObjectOfType(typeof(TerrainControl));
+			Vector3[] points = Enumerable.Range(0, 20).Select(j => new Vector3(-1600 + j * 160f, j % 4 == 2 ? 1000f : 200f, 0f)).ToArray();
+			GUISettingss.currentTrackPoints = points;
+
+			control.ActivateTerrain(2);
+			Host.Frame();
+			Assert.Equal(1f, TrackMesh(control.terrains[2]).uv.Max(uv => uv.y), 3);
+
+			DesertDunes dunes = control.terrains[1].GetComponent<DesertDunes>();
+			dunes.lineSmoothFactor = 0;
+			dunes.mountainWidthFactor = 1;
+			control.ActivateTerrain(1);
+			Host.Frame();
+			Vector3[] vertices = control.terrains[1].GetComponent<MeshFilter>().mesh.vertices;
+			Assert.Equal(vertices.Count(v => Math.Abs(v.z + GUISettingss.lineWidth) < 0.01f), vertices.Count(v => Math.Abs(v.z) < 0.01f));
+
+			WoodTrack wood = control.terrains[3].GetComponent<WoodTrack>();
+			wood.lineSmoothFactor = 2;
+			control.ActivateTerrain(3);
+			Host.Frame();
+			GameObject[] blocks = Host.SceneObjects.Where(o => o.name == "WoodBlock(Clone)").ToArray();
+			for (int i = 2; i < points.Length + 8; i += 4)
+			{
+				float y = points[Math.Min(Math.Max(i - 5, 0), points.Length - 1)].y;
+				float x = points[0].x + (i - 5) * 160f;
+				Assert.Equal((int)((y + GUISettingss.maxLineHeight + wood.trackHeightOffset) / GUISettingss.blockSize), blocks.Count(b => Math.Abs(b.transform.position.x - x) < 1));
+			}
+			Assert.DoesNotContain(run.Printed, l => l.StartsWith("[error]"));
+		}
+	}
+
 	// n points become n+(n-1)*f, through the originals at every (f+1)-th place, x rising in between.
 	[Theory]
 	[InlineData(2, 1)]
