@@ -152,12 +152,12 @@ public class OnlineTests
 		return serverData;
 	}
 
-	// AdLoader: an ad list that ends with a newline still shows its ad.
+	// AdLoader: an ad list whose last lines are empty still shows its ad.
 	[Fact]
-	public void AdListEndingWithANewlineShowsItsAd()
+	public void AdListEndingWithEmptyLinesShowsItsAd()
 	{
 		string serverData = ServerData("ads/ad_one.jpg");
-		File.WriteAllText(Path.Combine(serverData, "ads", "adsouya.txt"), "ad_one.jpg|http://www.gamesite.example/Motorbike/\n");
+		File.WriteAllText(Path.Combine(serverData, "ads", "adsouya.txt"), "ad_one.jpg|http://www.gamesite.example/Motorbike/\n\n");
 		using (GameRun run = new GameRun(withServer: true, serverData: serverData))
 		{
 			run.UntilScene("Settings");
