@@ -291,9 +291,7 @@ public static class Scenes
 		path.MeshMaterial = Mat("MountainPath");
 		path.physMaterial = ground;
 
-		// WoodTrack adds its own mesh components and children in Start. Its pillars read the
-		// height grid every (lineSmoothFactor+1) rows up to the unsmoothed length, which stays
-		// inside the grid with no smoothing.
+		// WoodTrack adds its own mesh components and children in Start.
 		GameObject woodObj = TerrainObject("WoodTrack", landscape, false);
 		WoodTrack wood = Add<WoodTrack>(woodObj);
 		wood.cubeCol = cubeCol;
