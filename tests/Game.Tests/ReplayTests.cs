@@ -116,14 +116,7 @@ public class ReplayTests
 	{
 		using (GameRun run = new GameRun())
 		{
-			Host.RegisterScene("Empty", () => { });
-			Application.LoadLevel("Empty");
-			Host.Frame();
-			GameObject camera = new GameObject("Main Camera");
-			camera.tag = "MainCamera";
-			camera.AddComponent<Camera>();
-			camera.AddComponent<AudioSource>().clip = Host.CreateClip("Music", 10);
-			Recorder recorder = new GameObject("Recorder").AddComponent<Recorder>();
+			Recorder recorder = EmptyScene();
 			GameObject bike = new GameObject("Moto(Clone)");
 			bike.AddComponent<AudioSource>();
 			RecordMotoSound sound = bike.AddComponent<RecordMotoSound>();
