@@ -213,6 +213,7 @@ public class Recorder : MonoBehaviour
     List<Component> staticParts2 = new List<Component>();
     int[] bikeStyles;
     public bool isPlaybackEnded = false;
+    bool isFirstPlay;
     public void Update()
     {
         // Only when isRecording true, recorder will record
@@ -266,13 +267,11 @@ public class Recorder : MonoBehaviour
         }
         else if (IsPlayback)
         {
-            // This compares the same field that the outer IsPlayback test just found true, so the
-            // clear-up block only runs when IsPlayback differs from isPlayback.
-            if (!isPlayback)// first time play
+            if (isFirstPlay)// first time play
             {
                 latestFrame = 0;
                 latestFrame2 = 0;
-                isPlayback = true;
+                isFirstPlay = false;
                 // Bikes and wheel parts are found by name, and Find returns one object per call,
                 // so each name is listed twice to remove both riders' copies when they share a
                 // name.
@@ -392,6 +391,8 @@ public class Recorder : MonoBehaviour
             startTime = Time.time - currLatestTime;
         }
         isPause = false;
+        // A play that was not under way (not a resume) clears what an earlier playback left.
+        isFirstPlay = !isPlayback;
         isPlayback = true;
         currLatestTime = startTime;
         isPlaybackEnded = false;
